@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Text;
+using MideTro.AddressGlobal;
+using Newtonsoft.Json;
+
+namespace ConfigStorage;
+internal class ConfigurationStore
+{
+    private static object ConfigFolder;
+    public static object DefaultFileName;
+    public object FilePath = "";
+
+    static ConfigurationStore()
+    {
+        ConfigFolder = "";
+        DefaultFileName = "settings.as";
+    }
+
+    public ConfigurationStore(string ConfigFilePath)
+    {
+        // The folder is static, so each new store replaces it for all instances; FilePath is plain
+        // concatenation, so the folder needs its trailing separator.
+        ConfigFolder = ConfigFilePath;
+        FilePath = (string)ConfigFolder + (string)DefaultFileName;
+    }
+
+    private static string GetStoreResourceString(int id) => (string)e.ResourceProvider.pf(id);
+
+    /// <summary>
+    /// Returns null when the file is absent; any other failure is rethrown with the cause's message
+    /// appended.
+    /// </summary>
+    public ConfigurationItem Load()
+    {
+        try
+        {
+            if (!File.Exists((string)FilePath))
+            {
+                return null;
+            }
+            string text = "";
+            string line;
+            using (StreamReader reader = new StreamReader((string)FilePath, Encoding.Default))
+            {
+                // ReadLine drops line breaks, so lines are joined directly; JSON parses the same
+                // without them.
+                while ((line = reader.ReadLine()) != null)
+                {
+                    text += line;
+                }
+            }
+            return JsonConvert.DeserializeObject<ConfigurationItem>(text);
+        }
+        catch (Exception ex)
+        {
+            throw new Exception(GetStoreResourceString(3738) + ex.Message, ex);
+        }
+    }
+
+    public bool Save(ConfigurationItem myConfig)
+    {
+        try
+        {
+            string val = JsonConvert.SerializeObject(myConfig);
+            // The old file is deleted before writing, so a failure after this leaves no settings
+            // file.
+            if (File.Exists((string)FilePath))
+            {
+                File.Delete((string)FilePath);
+            }
+            using (TextWriter textWriter = File.CreateText((string)FilePath))
+            {
+                textWriter.Write(val);
+            }
+            return true;
+        }
+        catch (Exception ex)
+        {
+            throw new Exception(GetStoreResourceString(3818) + ex.Message, ex);
+        }
+    }
+}
