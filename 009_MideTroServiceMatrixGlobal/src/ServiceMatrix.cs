@@ -74,7 +74,8 @@ namespace MideTro.ServiceMatrixGlobal
             if (!activated)
                 return;
 
-            setCommandBarMenuItem("cmdSynchServices", "Update Service Date", false, new CommandHandler(OnSynchServices));
+            // The entry goes under the host menu bar's Tools menu, the part of the name before the dot.
+            setCommandBarMenuItem("cmdTools.cmdSynchServices", "Update Service Date", false, new CommandHandler(OnSynchServices));
 
             // Fields are found by display name, without regard to case. A name that does not exist
             // gives null.

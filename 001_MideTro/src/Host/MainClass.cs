@@ -1,6 +1,7 @@
 using Act.Framework.Roles;
 using Act.UI;
 using Act.UI.Core;
+using d;
 using MideTro.Host.Structures;
 using MideTro.Lic;
 using MideTro.Plugin;
@@ -244,7 +245,6 @@ namespace MideTro.Host
                 // Registration happens before the control is attached. A failure here skips adding
                 // the control, because everything is inside the catch.
                 RegisterCommand2(actApp, name, new CommandHandler(handler), default(RegisterType));
-                AddSubItem2(parent, button);
                 if (!insertAtEnd)
                 {
                     AddSubItem2(parent, button);

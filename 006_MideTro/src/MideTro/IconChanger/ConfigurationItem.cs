@@ -4,7 +4,7 @@ namespace MideTro.IconChanger
     /// Holds one flag per record type; true means the user chose not to be asked before its layout
     /// is switched.
     /// </summary>
-    public class ConfigurationItem
+    public partial class ConfigurationItem
     {
         #region Variables
         private bool _DontAskForLayoutChangeContact;

@@ -302,13 +302,13 @@ namespace MideTro.IconChanger
         {
             string strPath = "";
             strPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.CommonData, true);
-            // Adds a trailing backslash so the store receives a folder path ending in a separator.
-            // An empty path makes Substring throw ArgumentOutOfRangeException.
+            // Adds a trailing backslash so the settings file name can follow the folder. An empty
+            // path makes Substring throw ArgumentOutOfRangeException.
             if (!strPath.Substring(strPath.Length - 1, 1).Equals("\\"))
             {
                 strPath = strPath + "\\";
             }
-            return strPath;
+            return strPath + ConfigurationStore.FileName;
         }
 
 

@@ -1,0 +1,12 @@
+namespace MideTro.Plugin
+{
+    public partial class ucConfig
+    {
+        /// <summary>
+        /// The page is fully built by InitializeComponent, so nothing is prepared beforehand.
+        /// </summary>
+        private static void en(ucConfig page)
+        {
+        }
+    }
+}
