@@ -104,13 +104,13 @@ namespace Act.UI
             }
         }
 
-        /// <summary>The host logs the user on: the current contact becomes the user's own.</summary>
+        /// <summary>The host logs the user on, then shows the user's own contact.</summary>
         public void LogOn(User user)
         {
             ActFramework.CurrentUser = user;
-            ApplicationState.CurrentContact = user.Contact;
             ApplicationState.CurrentContactList = ActFramework.Contacts.GetContacts();
             AfterLogon?.Invoke(this, EventArgs.Empty);
+            SetCurrentContact(user.Contact);
         }
 
         public void LogOff()
