@@ -126,9 +126,9 @@ namespace MideTro.IconChanger
                     // An empty path restores the original logo, while a non-empty one reloads and
                     // applies the saved settings.
                     if (!string.IsNullOrEmpty(_configurationControl.tbFilePath.Text))
-                        InitializeUI(true);
+                        InitializeUI(false);
                     else
-                        this.InitializeUI(false);
+                        this.InitializeUI(true);
                 }
                 return true;
             }
