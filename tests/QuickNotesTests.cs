@@ -34,14 +34,14 @@ namespace MideTro.Tests
         {
             LogOn();
             Form before = host.App.OpenHistoryWindow();
-            Application.DoEvents();
+            Pump(() => false, 300);
             Assert.Empty(before.Controls.OfType<Button>());
 
             Licence.Set(true);
             LogOn();
             Form history = host.App.OpenHistoryWindow();
             Form activity = host.App.OpenActivityWindow();
-            Application.DoEvents();
+            Pump(() => history.Controls.OfType<Button>().Any() && activity.Controls.OfType<Button>().Any());
 
             Assert.Equal(new System.Drawing.Point(history.Width - 120, 0), Assert.Single(history.Controls.OfType<Button>()).Location);
             Assert.Equal(new System.Drawing.Point(activity.Width - 110, 0), Assert.Single(activity.Controls.OfType<Button>()).Location);
@@ -53,7 +53,7 @@ namespace MideTro.Tests
             Licence.Set(true);
             QuickNotes.QuickNotes plugin = LogOn();
             Form history = host.App.OpenHistoryWindow();
-            Application.DoEvents();
+            Pump(() => history.Controls.OfType<Button>().Any());
 
             ContextMenuStrip menu = Click(plugin, history);
 
@@ -87,6 +87,17 @@ namespace MideTro.Tests
             plugin.OnActLogon();
             plugins.Add(plugin);
             return plugin;
+        }
+
+        /// <summary>Runs the message loop, where WindowManager sees the windows, until done or the time is up.</summary>
+        private static void Pump(Func<bool> done, int milliseconds = 3000)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
         }
 
         /// <summary>Clicks the window's QuickNote button and returns the menu it shows.</summary>

@@ -34,6 +34,10 @@ namespace MideTro.Tests
         public void Dispose()
         {
             Licence.Set(false);
+            foreach (Form window in App.OwnedForms)
+            {
+                window.Dispose();
+            }
             App.Dispose();
             try
             {

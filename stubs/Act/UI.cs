@@ -139,7 +139,7 @@ namespace Act.UI
         private Form OpenWindow(string title)
         {
             var window = new Form { Text = title, Size = new Size(500, 300) };
-            window.Controls.Add(new TextBox { Name = "txtRegarding", Multiline = true, Dock = DockStyle.Fill });
+            window.Controls.Add(new TextBox { Name = "txtRegarding", Multiline = true, Location = new Point(12, 30), Size = new Size(460, 220) });
             window.Show(this);
             return window;
         }
