@@ -143,6 +143,7 @@ namespace MideTro.Tests
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
+                WebRequest.DefaultWebProxy = null;
                 listener.Prefixes.Add($"http://127.0.0.1:{port}/");
                 listener.Start();
                 Url = $"http://127.0.0.1:{port}/logo.png";
