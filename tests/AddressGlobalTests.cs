@@ -99,7 +99,7 @@ namespace MideTro.Tests
             Assert.False(page.ckbUpdateAddressLabelAutomatically.Checked);
             Assert.True(page.rbBusinessAddress.Checked);
 
-            host.App.LogOn(host.Framework.Users.AddUser("bea", host.Framework.Roles.Role_Standard, Contact(host, 1)));
+            host.LogOnStandardUser();
             Assert.Null(again.ConfigurationInterface);
             Assert.False(again.OnSave());
         }

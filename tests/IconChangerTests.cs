@@ -98,7 +98,7 @@ namespace MideTro.Tests
 
             Assert.StartsWith("Icon Changer: The settings could not be saved: ", Assert.Single(messages));
 
-            host.App.LogOn(host.Framework.Users.AddUser("bea", host.Framework.Roles.Role_Standard, host.Framework.Contacts.CreateContact("B", "Ea")));
+            host.LogOnStandardUser();
             Assert.Null(plugin.ConfigurationInterface);
             Assert.True(plugin.OnSave());
         }

@@ -77,7 +77,7 @@ namespace MideTro.Tests
             DataGridViewRow loaded = Dialogs.Find<DataGridView>(LogOn().ConfigurationInterface).Single().Rows[0];
             Assert.Equal(new[] { "Sent quote", "Quote sent." + Environment.NewLine + "Follow up Friday." }, loaded.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
 
-            host.App.LogOn(host.Framework.Users.AddUser("bea", host.Framework.Roles.Role_Standard, host.Framework.Contacts.CreateContact("B", "Ea")));
+            host.LogOnStandardUser();
             Assert.Null(plugin.ConfigurationInterface);
         }
 

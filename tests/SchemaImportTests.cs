@@ -65,7 +65,7 @@ namespace MideTro.Tests
         public void PrerequisitesFailForAStandardUserBeforeTheSubscriberCheckAndForASubscriberDatabase()
         {
             using var host = new TestHost();
-            host.App.LogOn(host.Framework.Users.AddUser("bea", host.Framework.Roles.Role_Standard, host.Framework.Contacts.GetContacts()[1]));
+            host.LogOnStandardUser();
             var (form, page) = Open(host);
             using (form)
             {

@@ -31,6 +31,9 @@ namespace MideTro.Tests
 
         public void LogOn() => App.LogOn(Demo.Administrator);
 
+        /// <summary>Logs on a user who is not an administrator, with Bea Baker's contact.</summary>
+        public void LogOnStandardUser() => App.LogOn(Framework.Users.AddUser("bea", Framework.Roles.Role_Standard, Framework.Contacts.GetContacts()[1]));
+
         public void Dispose()
         {
             Licence.Set(false);

@@ -22,7 +22,7 @@ namespace MideTro.Tests
             Assert.Equal(("Acme CRM", "Acme"), (page.tbTitle.Text, page.tbCompanyName.Text));
             Save(plugin, "Acme CRM", "");
             Assert.Equal("Home", Home(host));
-            host.App.LogOn(host.Framework.Users.AddUser("bea", host.Framework.Roles.Role_Standard, null));
+            host.LogOnStandardUser();
             Assert.Null(plugin.ConfigurationInterface);
         }
 
