@@ -125,11 +125,14 @@ namespace MideTro.Tests
         }
 
         /// <summary>The matrix tables that ProgressWindow reads; templates "Standard Week", "Standard Weekend", "Other".</summary>
-        private static (CustomSubEntityManager<CustomSubEntity> Matrices, CustomSubEntityManager<CustomSubEntity> Rows) MatrixTables(TestHost host)
+        private static (CustomSubEntityManager<CustomSubEntity> Matrices, CustomSubEntityManager<CustomSubEntity> Rows) MatrixTables(TestHost host, bool pickList = true)
         {
             ServiceTables(host);
             host.Framework.Contacts.AddField("Service Table", "SERVICE_TABLE", FieldDataType.Character);
-            host.Framework.PickLists.AddPickList("Service Table", "Standard");
+            if (pickList)
+            {
+                host.Framework.PickLists.AddPickList("Service Table", "Standard");
+            }
             var matrices = Table(host, "Service Matrix", "Service Table", "Locked");
             var rows = Table(host, "Service Matrix Data", "Service Matrix", "Pick List Item", "Hours", "Sub Category", "Attribute Code", "Attribute Code Sort", "Sub Sub Category", "Start Time");
             var templates = Table(host, "Service Matrix Contact", "Service Table", "Hours", "Sub Category", "Sub Sub Category", "Start Time");
@@ -201,6 +204,23 @@ namespace MideTro.Tests
             Assert.Equal(new[] { "Service Matrix: Select at least one contact." },
                 Dialogs.Answer(() => host.App.ExecuteCommand("cmdTools.cmdSynchServices"), "OK", "OK"));
             Assert.Empty(matrices.GetCustomEntities(null, null));
+        }
+
+        [Fact]
+        public void WithoutTheServiceTablePickListTheRunEndsAtItsMessageAndChangesNothing()
+        {
+            using var host = new TestHost();
+            var (matrices, rows) = MatrixTables(host, pickList: false);
+            ContactList bea = host.Framework.Contacts.GetContactAsContactList(Contact(host, 1, "Standard"));
+            CustomSubEntity matrix = Add(matrices, bea, "Old");
+            CustomSubEntity row = Add(rows, bea, matrix.ID.ToString());
+            var entry = (ToolStripMenuItem)((ToolStripMenuItem)host.App.MainMenuStrip.Items["cmdTools"]).DropDownItems["cmdTools.cmdSynchServices"];
+
+            Assert.Equal(new[] { "Service Matrix: The service matrix of 3 contact(s) will be rebuilt. Do you want to go on?", "ProgressWindow: Please define the service table pick list." },
+                Dialogs.Answer(entry.PerformClick, "Yes", "OK", "OK"));
+            Assert.Equal("Old", Value(matrix, "Service Table"));
+            Assert.Equal(row.ID, rows.GetCustomSubEntities(bea[0], null).Single().ID);
+            Assert.Single(matrices.GetCustomEntities(null, null));
         }
     }
 }

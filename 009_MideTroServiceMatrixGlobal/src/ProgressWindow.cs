@@ -225,6 +225,7 @@ namespace MideTro.ServiceMatrixGlobal
                         {
                             MessageBox.Show(Properties.Resource.PleaseDefineEntityNames, this.Name);
                             Close();
+                            return;
                         }
 
                         progressBar.Value = 0;
