@@ -33,10 +33,6 @@ namespace MideTro.Tests
             contacts.AddField("Label", "LABEL", FieldDataType.Memo);
             host.Framework.CustomEntities.AddEntity("Labels", new[] { "Street1", "Street2", "Street3", "City", "Country", "Province", "Postal Code", "Type" }
                 .Select(n => (n, FieldDataType.Character)).Concat(new[] { "pf(1520)", "pf(1542)", "Label" }.Select(n => (n, FieldDataType.YesNo))).ToArray());
-            foreach (Contact contact in contacts.GetContacts())
-            {
-                Set(host, contact, "pf(1102)", false, "pf(1342)", false);
-            }
             var plugin = new AddressTable { ActApp = host.App };
             Licence.Set(true);
             host.App.AfterLogon += (sender, e) => plugin.OnActLogon();
@@ -150,7 +146,7 @@ namespace MideTro.Tests
             List<string> answered = Selective(plugin, "Yes", "Yes", "OK");
 
             Assert.Equal(3, answered.Count);
-            Assert.Equal(new[] { "Company|1 Main St|Ottawa|True", "Home|5 Oak Ave|Hull|" }, Rows(host, alex));
+            Assert.Equal(new[] { "Company|1 Main St|Ottawa|True", "Home|5 Oak Ave|Hull|False" }, Rows(host, alex));
             Assert.Equal("Alex", Field(host, "pf(1302)").GetValue(alex));
             Assert.Equal(string.Join(Environment.NewLine, "Acme", "pf(2966)Alex Admin", "1 Main St", "Ottawapf(2930)ONpf(2930)K1P", "Canada"),
                 Field(host, "Label").GetValue(alex));

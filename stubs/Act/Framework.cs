@@ -1,7 +1,8 @@
 // Stand-in for the Act! framework (Act.Framework.*, Act.Shared.*), which is part of the host
 // program and cannot be had here: only the members MideTro calls, over an in-memory database.
 // Records live in rows that every wrapper of the record shares; SetValue changes a row at once
-// and raises FieldChanged, Update saves it, and look-ups and filters read what was saved.
+// and raises FieldChanged, Update saves it, and look-ups and filters read what was saved;
+// a yes/no field never set reads as no.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -192,7 +193,8 @@ namespace Act.Framework.MutableEntities
         /// <summary>TABLE.COLUMN, the name FieldChanged gives.</summary>
         internal string Key => (TableName + "." + ColumnName).ToUpperInvariant();
 
-        public object GetValue(object entity) => ((Entity)entity).Row.Values.TryGetValue(Key, out object value) ? value : null;
+        public object GetValue(object entity) =>
+            ((Entity)entity).Row.Values.TryGetValue(Key, out object value) ? value : ACTFieldType == FieldDataType.YesNo ? false : (object)null;
 
         public void SetValue(object entity, object value)
         {
