@@ -25,10 +25,7 @@ namespace MideTro.Tests
                 ("Policy No", FieldDataType.Character), ("Start", FieldDataType.Date), ("Premium", FieldDataType.Decimal),
                 ("Term", FieldDataType.Number), ("Active", FieldDataType.YesNo), ("Holder", FieldDataType.Character)));
 
-        /// <summary>
-        /// The form over the sheet, in the state ExcelImportForm_Load leaves it (under Mono, Load
-        /// stops at Marshal.FinalReleaseComObject), with grid row i mapped to fields[i].
-        /// </summary>
+        /// <summary>The form over the sheet, opened as its caller does (Load reads the headers), with grid row i mapped to fields[i].</summary>
         private static ExcelImportForm Open(TestHost host, CustomSubEntityManager<CustomSubEntity> table, object[,] cells, params string[] fields)
         {
             host.LogOn();
@@ -37,22 +34,12 @@ namespace MideTro.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(host.Folder, "config"));
             var form = new ExcelImportForm { _actFwk = host.Framework, _customTable = table, sheet = new Excel.Worksheet(cells) };
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            form.Show(host.App);
 
-            Private.Get<ComboBox>(form, "cmbHandleAct").SelectedIndex = 0;
-            var columns = Enumerable.Range(0, cells.GetLength(1)).Select(c => Convert.ToString(cells[0, c])).ToList();
-            Private.Set(form, "ExcelColumns", columns);
-            Private.Set(form, "ContactFieldMapSet", new List<FieldMap>());
-            Private.Call(form, "BuildContactFieldMapSet");
-            Private.Get<DataGridViewComboBoxColumn>(form, "Column1").Items.AddRange(new object[] { NotImported }.Concat((object[])Private.Call(form, "GetEditableFieldNames")).ToArray());
-            foreach (string combo in new[] { "cmbFirtMatch", "cmbSecondMatch", "cmbThirdMatch" })
-            {
-                Private.Get<ComboBox>(form, combo).Items.Add(NotImported);
-                Private.Get<ComboBox>(form, combo).Items.AddRange((object[])Private.Call(form, "GetEditableFieldNames"));
-            }
             DataGridView grid = Private.Get<DataGridView>(form, "dgFieldMapping");
-            for (int i = 0; i < columns.Count; i++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                grid.Rows.Add(columns[i], i < fields.Length ? fields[i] : "");
+                grid.Rows[i].Cells[1].Value = fields[i];
             }
             return form;
         }
