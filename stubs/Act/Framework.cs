@@ -193,8 +193,7 @@ namespace Act.Framework.MutableEntities
         /// <summary>TABLE.COLUMN, the name FieldChanged gives.</summary>
         internal string Key => (TableName + "." + ColumnName).ToUpperInvariant();
 
-        public object GetValue(object entity) =>
-            ((Entity)entity).Row.Values.TryGetValue(Key, out object value) ? value : ACTFieldType == FieldDataType.YesNo ? false : (object)null;
+        public object GetValue(object entity) => Read(((Entity)entity).Row.Values);
 
         public void SetValue(object entity, object value)
         {
@@ -203,7 +202,10 @@ namespace Act.Framework.MutableEntities
             row.Fields.Raise(Key);
         }
 
-        internal object SavedValue(Row row) => row.Saved.TryGetValue(Key, out object value) ? value : null;
+        internal object SavedValue(Row row) => Read(row.Saved);
+
+        private object Read(Dictionary<string, object> values) =>
+            values.TryGetValue(Key, out object value) ? value : ACTFieldType == FieldDataType.YesNo ? false : (object)null;
 
         public override string ToString() => DisplayName;
     }
