@@ -151,6 +151,10 @@ namespace MideTro.Tests
             return contact;
         }
 
+        /// <summary>The registered "Update Service Date" entry under Tools.</summary>
+        private static ToolStripMenuItem Entry(TestHost host) =>
+            (ToolStripMenuItem)((ToolStripMenuItem)host.App.MainMenuStrip.Items["cmdTools"]).DropDownItems["cmdTools.cmdSynchServices"];
+
         [Fact]
         public void TheMenuCommandMakesOrRenamesEachListedContactsMatrixAndRebuildsItsRows()
         {
@@ -159,10 +163,9 @@ namespace MideTro.Tests
             Contact bea = Contact(host, 1, "Standard"), carl = Contact(host, 2, "Standard");
             CustomSubEntity carlsMatrix = Add(matrices, host.Framework.Contacts.GetContactAsContactList(carl), "Old");
             Add(rows, host.Framework.Contacts.GetContactAsContactList(carl), carlsMatrix.ID.ToString());
-            var entry = (ToolStripMenuItem)((ToolStripMenuItem)host.App.MainMenuStrip.Items["cmdTools"]).DropDownItems["cmdTools.cmdSynchServices"];
 
             Assert.Equal(new[] { "Service Matrix: The service matrix of 3 contact(s) will be rebuilt. Do you want to go on?", "Service Matrix: The service matrix has been updated." },
-                Dialogs.Answer(entry.PerformClick, "Yes", "OK"));
+                Dialogs.Answer(Entry(host).PerformClick, "Yes", "OK"));
 
             Assert.Empty(matrices.GetCustomSubEntities(host.Demo.Administrator.Contact, null));
             foreach (Contact contact in new[] { bea, carl })
@@ -214,10 +217,9 @@ namespace MideTro.Tests
             ContactList bea = host.Framework.Contacts.GetContactAsContactList(Contact(host, 1, "Standard"));
             CustomSubEntity matrix = Add(matrices, bea, "Old");
             CustomSubEntity row = Add(rows, bea, matrix.ID.ToString());
-            var entry = (ToolStripMenuItem)((ToolStripMenuItem)host.App.MainMenuStrip.Items["cmdTools"]).DropDownItems["cmdTools.cmdSynchServices"];
 
             Assert.Equal(new[] { "Service Matrix: The service matrix of 3 contact(s) will be rebuilt. Do you want to go on?", "ProgressWindow: Please define the service table pick list." },
-                Dialogs.Answer(entry.PerformClick, "Yes", "OK", "OK"));
+                Dialogs.Answer(Entry(host).PerformClick, "Yes", "OK", "OK"));
             Assert.Equal("Old", Value(matrix, "Service Table"));
             Assert.Equal(row.ID, rows.GetCustomSubEntities(bea[0], null).Single().ID);
             Assert.Single(matrices.GetCustomEntities(null, null));
