@@ -84,8 +84,6 @@ namespace MideTro.Tests
                 { "P-1", "2024-03-01", "12.5", "10", Yes, "ignored" },
                 { "P-2", "", "x", "", "no", "ignored" },
             }, "Policy No", "Start", "Premium", "Term", "Active", NotImported);
-            // The default mode, fill, writes only blank fields, and a new record's yes/no field reads no.
-            Private.Get<ComboBox>(form, "cmbHandleAct").Text = Overwrite;
 
             Assert.Equal(new[] { Done }, Run(form));
 

@@ -1,8 +1,9 @@
 // Stand-in for the Act! framework (Act.Framework.*, Act.Shared.*), which is part of the host
 // program and cannot be had here: only the members MideTro calls, over an in-memory database.
 // Records live in rows that every wrapper of the record shares; SetValue changes a row at once
-// and raises FieldChanged, Update saves it, and look-ups and filters read what was saved;
-// a yes/no field never set reads as no.
+// and raises FieldChanged, Update saves it, and look-ups and filters read what was saved.
+// A new record has every field blank, and the object that made it still reads them blank after
+// saving; read anew, a saved record's yes/no field that was never set holds no.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,9 +95,12 @@ namespace Act.Framework.Entities
     {
         internal Row Row;
 
+        /// <summary>This wrapper made the record; it is not read back after saving, so fields it never set stay blank.</summary>
+        internal bool Created;
+
         public Guid ID => Row.ID;
 
-        internal static T Wrap<T>(Row row) where T : Entity, new() => new T { Row = row };
+        internal static T Wrap<T>(Row row) where T : Entity, new() => new T { Row = row, Created = row.IsNew };
     }
 
     /// <summary>One record: its live values, its saved values and its links.</summary>
@@ -193,7 +197,7 @@ namespace Act.Framework.MutableEntities
         /// <summary>TABLE.COLUMN, the name FieldChanged gives.</summary>
         internal string Key => (TableName + "." + ColumnName).ToUpperInvariant();
 
-        public object GetValue(object entity) => Read(((Entity)entity).Row.Values);
+        public object GetValue(object entity) => Read(((Entity)entity).Row.Values, ((Entity)entity).Created);
 
         public void SetValue(object entity, object value)
         {
@@ -202,10 +206,10 @@ namespace Act.Framework.MutableEntities
             row.Fields.Raise(Key);
         }
 
-        internal object SavedValue(Row row) => Read(row.Saved);
+        internal object SavedValue(Row row) => Read(row.Saved, false);
 
-        private object Read(Dictionary<string, object> values) =>
-            values.TryGetValue(Key, out object value) ? value : ACTFieldType == FieldDataType.YesNo ? false : (object)null;
+        private object Read(Dictionary<string, object> values, bool blank) =>
+            values.TryGetValue(Key, out object value) ? value : ACTFieldType == FieldDataType.YesNo && !blank ? false : (object)null;
 
         public override string ToString() => DisplayName;
     }
