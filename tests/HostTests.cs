@@ -122,7 +122,7 @@ namespace MideTro.Tests
         }
 
         [Fact]
-        public void PluginFileSkipsANonAssemblyAndReportsATypeThatFailsToCreateWhileTheRestLoad()
+        public void PluginFileSkipsANonAssemblyAndATypeWhoseDependencyIsMissingAndReportsATypeThatFailsToCreateWhileTheRestLoad()
         {
             using var host = new TestHost();
             var services = new PluginServices(host.App);
@@ -141,13 +141,18 @@ namespace MideTro.Tests
 
         /// <summary>
         /// Writes a plug-in assembly whose marker interface carries the hidden name the host looks
-        /// for (no C# name can): a type that throws while it is made, then one that loads.
+        /// for (no C# name can): a type whose base lies in an assembly that is not there, a type
+        /// that throws while it is made, then one that loads.
         /// </summary>
         private static string WritePluginAssembly(string folder)
         {
+            var missing = new AssemblyName("Missing" + Guid.NewGuid().ToString("N"));
+            Type absent = AppDomain.CurrentDomain.DefineDynamicAssembly(missing, AssemblyBuilderAccess.Save, folder)
+                .DefineDynamicModule(missing.Name, missing.Name + ".dll").DefineType("Absent", TypeAttributes.Public).CreateType();
             var name = new AssemblyName("Plugins" + Guid.NewGuid().ToString("N"));
             AssemblyBuilder assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, folder);
             ModuleBuilder module = assembly.DefineDynamicModule(name.Name, name.Name + ".dll");
+            module.DefineType("NeedsAbsent", TypeAttributes.Public, absent).CreateType();
             Type marker = module.DefineType("rm(1462)", TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
             foreach (Type baseType in new[] { typeof(FailingPlugin), typeof(TestPlugin) })
             {

@@ -76,7 +76,12 @@ namespace MideTro.Host
 			} catch {
 				return;
 			}
-			Type[] types = assembly.GetTypes();
+			Type[] types;
+			try {
+				types = assembly.GetTypes();
+			} catch (ReflectionTypeLoadException ex) {
+				types = Array.FindAll(ex.Types, t => t != null);
+			}
 			for (int j = 0; j < types.Length; j++) {
 				Type type = types[j];
 				try {
