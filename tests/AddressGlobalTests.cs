@@ -21,11 +21,11 @@ namespace MideTro.Tests
         // label override 1102, partner first/last 1232/1270, salutation 1302 and its override 1342.
         private static readonly int[] Hidden = { 284, 340, 396, 452, 506, 562, 630, 696, 746, 794, 842, 890, 936, 984, 1044, 1102, 1232, 1270, 1302, 1342 };
 
-        /// <summary>Adds AddressGlobal's fields and its "Labels" table, then logs the admin on with the licence, as the host joins the plug-in.</summary>
-        private static AddressTable LogOn(TestHost host)
+        /// <summary>Adds AddressGlobal's fields (but the missing one) and its "Labels" table, then logs the admin on with the licence, as the host joins the plug-in.</summary>
+        private static AddressTable LogOn(TestHost host, int missingField = 0)
         {
             ContactManager contacts = host.Framework.Contacts;
-            foreach (int id in Hidden)
+            foreach (int id in Hidden.Where(id => id != missingField))
             {
                 contacts.AddField($"pf({id})", $"PF{id}", id == 1102 || id == 1342 ? FieldDataType.YesNo : FieldDataType.Character);
             }
@@ -101,11 +101,11 @@ namespace MideTro.Tests
         }
 
         [Fact]
-        public void ManualUpdateRebuildsEachSalutationWithProgressAndHonoursTheOverride()
+        public void ManualUpdateRebuildsEachSalutationRowsAndLabelWithProgressAndHonoursTheOverride()
         {
             using var host = new TestHost();
             AddressTable plugin = LogOn(host);
-            Set(host, Contact(host, 0), "pf(1232)", "Pat");
+            Set(host, Contact(host, 0), "pf(1232)", "Pat", "pf(746)", "5 Oak Ave", "pf(890)", "Hull");
             Set(host, Contact(host, 2), "pf(1342)", true, "pf(1302)", "Dear Carl");
             ProgressWindow progress = null;
             using var watch = new Timer { Interval = 20 };
@@ -116,6 +116,9 @@ namespace MideTro.Tests
 
             Assert.Equal(new[] { "Apply MideTro Address GLobal: Apply Global Address Updates To All 3 Contacts in Current List?", ": Update Completed Successfully" }, answered);
             Assert.Equal(new object[] { "Alexpf(2956)Pat", "Bea", "Dear Carl" }, host.Framework.Contacts.GetContacts().Select(c => Field(host, "pf(1302)").GetValue(c)));
+            // The configured default is the home address.
+            Assert.Equal(new[] { "Company|||False", "Home|5 Oak Ave|Hull|True" }, Rows(host, Contact(host, 0)));
+            Assert.Equal(string.Join(Environment.NewLine, "Alexpf(2956)Patpf(2930)Admin", "5 Oak Ave", "Hullpf(2930)"), Field(host, "Label").GetValue(Contact(host, 0)));
             Assert.Equal(3, progress.progressBar1.Value);
             Assert.Equal("Carl Clark", progress.lblContact.Text);
         }
@@ -167,6 +170,20 @@ namespace MideTro.Tests
 
             Assert.Equal(new[] { "Company|9 New Rd|Ottawa|True", "Home|5 Oak Ave|Hull|False" }, Rows(host, alex));
             Assert.Equal(label, Field(host, "Label").GetValue(alex));
+        }
+
+        [Fact]
+        public void SelectiveUpdateThatFailsOnAContactReportsItClosesTheProgressAndEndsTheUpdate()
+        {
+            using var host = new TestHost();
+            AddressTable plugin = LogOn(host, missingField: 1102);
+            Alex(host);
+
+            List<string> answered = Selective(plugin, "Yes", "Yes", "OK");
+
+            Assert.Equal("Plugin Error: Object reference not set to an instance of an object", answered.Last());
+            Assert.Empty(Application.OpenForms.OfType<ProgressWindow>());
+            Assert.False(Private.Get<bool>(plugin, "m_bUpdating"));
         }
 
         [Fact]

@@ -173,12 +173,18 @@ namespace MideTro.AddressGlobal
                             // input is processed here as well.
                             Application.DoEvents();
                             m_bUpdating = true;
+                            // The same steps as the selective update, with the configured address type.
+                            ClearPreferredLabels(tempLoopVar_contact);
+                            UpdateBusinessLabels(GetBusinessLabels(tempLoopVar_contact), tempLoopVar_contact, config.UseBusinessAddress, config.UseHomeAddress);
+                            UpdateHomeLabels(GetHomeLabels(tempLoopVar_contact), tempLoopVar_contact, config.UseBusinessAddress, config.UseHomeAddress);
                             UpdateSalutation(tempLoopVar_contact);
+                            UpdateAddressLabel(config.UseBusinessAddress ? "Company" : "Home", tempLoopVar_contact);
                         }
                         MessageBox.Show("Update Completed Successfully", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message, "Global Address Update Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     // The progress window is closed and the flag cleared even when an update
                     // inside the loop fails.
@@ -198,7 +204,7 @@ namespace MideTro.AddressGlobal
             ContactList coll = ActApp.ApplicationState.CurrentContactList;
             if (coll != null && coll.Count > 0)
             {
-                AddressTypeSelectorForm frmSelect = new AddressTypeSelectorForm();
+                using AddressTypeSelectorForm frmSelect = new AddressTypeSelectorForm();
                 // Anything other than Yes from the selector cancels the update before any contact
                 // is touched.
                 if (frmSelect.ShowDialog() != DialogResult.Yes)
@@ -212,34 +218,41 @@ namespace MideTro.AddressGlobal
                     frmProgress.progressBar1.Value = 0;
                     frmProgress.progressBar1.Maximum = coll.Count;
                     frmProgress.Show();
-                    foreach (Contact tempLoopVar_contact in coll)
+                    try
                     {
-                        frmProgress.progressBar1.Value++;
-                        frmProgress.lblContact.Text = tempLoopVar_contact.ToString();
-                        Application.DoEvents();
-                        m_bUpdating = true;
-
-                        // The steps run in the same order as the automatic field-change path, so
-                        // both leave the same preferred row.
-                        ClearPreferredLabels(tempLoopVar_contact);
-                        CustomEntityList<ActCustomEntity> myCLTemp = GetBusinessLabels(tempLoopVar_contact);
-                        UpdateBusinessLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
-                        myCLTemp = GetHomeLabels(tempLoopVar_contact);
-                        UpdateHomeLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
-                        UpdateSalutation(tempLoopVar_contact);
-
-                        // The label follows the option chosen in the selector. Any choice other
-                        // than business produces a home label.
-                        if (frmSelect.rbBusiness.Checked)
+                        foreach (Contact tempLoopVar_contact in coll)
                         {
-                            UpdateAddressLabel("Company", tempLoopVar_contact);
+                            frmProgress.progressBar1.Value++;
+                            frmProgress.lblContact.Text = tempLoopVar_contact.ToString();
+                            Application.DoEvents();
+                            m_bUpdating = true;
+
+                            // The steps run in the same order as the automatic field-change path, so
+                            // both leave the same preferred row.
+                            ClearPreferredLabels(tempLoopVar_contact);
+                            CustomEntityList<ActCustomEntity> myCLTemp = GetBusinessLabels(tempLoopVar_contact);
+                            UpdateBusinessLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
+                            myCLTemp = GetHomeLabels(tempLoopVar_contact);
+                            UpdateHomeLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
+                            UpdateSalutation(tempLoopVar_contact);
+
+                            // The label follows the option chosen in the selector. Any choice other
+                            // than business produces a home label.
+                            if (frmSelect.rbBusiness.Checked)
+                            {
+                                UpdateAddressLabel("Company", tempLoopVar_contact);
+                            }
+                            else
+                            {
+                                UpdateAddressLabel("Home", tempLoopVar_contact);
+                            }
                         }
-                        else
-                        {
-                            UpdateAddressLabel("Home", tempLoopVar_contact);
-                        }
+                        MessageBox.Show("Update Completed Successfully", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
-                    MessageBox.Show("Update Completed Successfully", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "Plugin Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                     frmProgress.Close();
 
                     m_bUpdating = false;
@@ -425,6 +438,9 @@ namespace MideTro.AddressGlobal
         private void OnCurrentContactChanged(object sender, EventArgs e)
         {
             LoadConfig();
+            // The contact watched so far stops being watched, so only the current one rebuilds.
+            if (contact != null)
+                contact.Fields.FieldChanged -= OnFieldChanged;
             // The configuration is reloaded on every contact change, so settings saved by an
             // administrator apply without logging on again.
             contact = (Contact)ActApp.ApplicationState.CurrentContact;
@@ -454,6 +470,9 @@ namespace MideTro.AddressGlobal
             }
             catch
             {
+                // An unreadable file also yields default settings, unless some were loaded before.
+                if (config == null)
+                    config = new ConfigurationItem();
             }
         }
 
@@ -485,15 +504,15 @@ namespace MideTro.AddressGlobal
                 if (sFieldName == GetResourceString(3028) || sFieldName == sPartnerFirstNameKey || sFieldName == sPartnerLastNameKey)
                     UpdateSalutation(contact);
 
-                // Any change to a business or home address field, a partner name, the tracked flag
-                // or the type rebuilds both address rows.
-                if (sFieldName == GetResourceString(284) || sFieldName == GetResourceString(340) || sFieldName == GetResourceString(396)
+                // With the automatic label update on, any change to a business or home address
+                // field, a partner name, the tracked flag or the type rebuilds both address rows.
+                if (config.UpdateLabelAutomatically && (sFieldName == GetResourceString(284) || sFieldName == GetResourceString(340) || sFieldName == GetResourceString(396)
                     || sFieldName == GetResourceString(452) || sFieldName == GetResourceString(506) || sFieldName == GetResourceString(562)
                     || sFieldName == GetResourceString(630) || sFieldName == GetResourceString(746) || sFieldName == GetResourceString(794)
                     || sFieldName == GetResourceString(842) || sFieldName == GetResourceString(890) || sFieldName == GetResourceString(936)
                     || sFieldName == GetResourceString(984) || sFieldName == GetResourceString(1044) || sFieldName == GetResourceString(3028)
                     || sFieldName == sBusinessTrackedKey || sFieldName == sPartnerFirstNameKey || sFieldName == sPartnerLastNameKey
-                    || sFieldName == sAddressTypeKey)
+                    || sFieldName == sAddressTypeKey))
                 {
                     // Old preferred flags are cleared first. Business rows are written before home
                     // rows, so that when home is the configured choice, the home pass clears the
@@ -902,8 +921,8 @@ namespace MideTro.AddressGlobal
             }
             catch
             {
-                // A failure while saving still reports success to the host.
-                return true;
+                // A failure while saving is reported to the host as not saved.
+                return false;
             }
             return bolReturn;
         }
