@@ -14,7 +14,7 @@ namespace MideTro.Tests
 {
     public class IconChangerTests : IDisposable
     {
-        // The plug-in's own temp copy; MONO_IOMAP maps its backslash for System.IO calls only.
+        // The plug-in's own temp copy; MONO_IOMAP maps its backslash.
         private static readonly string TempCopy = Path.GetTempPath() + @"\MideTroIconChanger";
         private readonly TestHost host = new TestHost();
         private readonly IconChanger.IconChanger plugin;
@@ -32,7 +32,7 @@ namespace MideTro.Tests
         public void Dispose() => host.Dispose();
 
         [Fact]
-        public void SavingALocalFileShowsItStretchedKeepsACopyAndAnEmptyPathRestoresTheLogo()
+        public void SavingALocalFileShowsItStretchedKeepsACopyAndAnEmptyPathRestoresTheLogoAlsoAtTheNextLogon()
         {
             Image original = logo.Image;
             string file = Png(Color.Red, Path.Combine(host.Folder, "logo.png"));
@@ -46,15 +46,15 @@ namespace MideTro.Tests
 
             Assert.True(Save("", local: true));
             Assert.Same(original, logo.Image);
+
+            Licence.Set(true);
+            new IconChanger.IconChanger { ActApp = host.App }.OnActLogon();
+            Assert.Same(original, logo.Image);
         }
 
         [Fact]
         public void AWebAddressIsDownloadedAndShownAndAFailedDownloadFallsBackToTheCachedCopy()
         {
-            // Under Mono the fallback needs both names of the temp copy: File.Exists sees the
-            // mapped one (written by a local save's File.Copy), Image.FromFile reads the literal
-            // "\MideTroIconChanger" that Image.Save wrote from the download.
-            Save(Png(Color.Red, Path.Combine(host.Folder, "logo.png")), local: true);
             string url;
             using (var server = new ImageServer(Color.Lime))
             {

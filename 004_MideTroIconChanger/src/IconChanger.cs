@@ -218,9 +218,9 @@ namespace MideTro.IconChanger
                                     //If the configured image exists, use it and keep a copy in the tempPath file.
                                     if (File.Exists(_configurationControl.tbFilePath.Text))
                                     {
-                                        // Image.FromFile keeps the source file locked for as long
-                                        // as the image is alive.
-                                        pictureBox.Image = Image.FromFile(_configurationControl.tbFilePath.Text);
+                                        // The image is read from a copy in memory, so the source
+                                        // file is not kept locked while it is shown.
+                                        pictureBox.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(_configurationControl.tbFilePath.Text)));
                                         pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                                         // File.Copy without overwrite fails when the target
                                         // exists, so the old fallback copy is deleted first.
@@ -228,10 +228,10 @@ namespace MideTro.IconChanger
                                             File.Delete(tempPath);
                                         File.Copy(_configurationControl.tbFilePath.Text, tempPath);
                                     }
-                                    //Else if the tempPath file exists, use it.
-                                    else if (File.Exists(tempPath))
+                                    //Else if a path is configured and the tempPath file exists, use it.
+                                    else if (!string.IsNullOrEmpty(_configurationControl.tbFilePath.Text) && File.Exists(tempPath))
                                     {
-                                        pictureBox.Image = Image.FromFile(tempPath);
+                                        pictureBox.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(tempPath)));
                                         pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                                     }
                                 }
@@ -255,13 +255,17 @@ namespace MideTro.IconChanger
                                             using (WebResponse response = oWebRequest.GetResponse())
                                             using (Stream stream = response.GetResponseStream())
                                             {
-                                                Image image = Image.FromStream(stream);
+                                                // The image keeps a copy in memory, which outlives
+                                                // the response stream.
+                                                MemoryStream buffer = new MemoryStream();
+                                                stream.CopyTo(buffer);
+                                                Image image = Image.FromStream(buffer);
                                                 pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                                                 pictureBox.Image = image;
                                                 // The downloaded image is cached in the temp file so
                                                 // it can be shown when the address cannot be
                                                 // reached.
-                                                image.Save(tempPath);
+                                                File.WriteAllBytes(tempPath, buffer.ToArray());
                                             }
                                         }
                                         //If the image can't be downloaded, load it from tempPath.
@@ -269,7 +273,7 @@ namespace MideTro.IconChanger
                                         {
                                             if (File.Exists(tempPath))
                                             {
-                                                pictureBox.Image = Image.FromFile(tempPath);
+                                                pictureBox.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(tempPath)));
                                                 pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                                             }
                                         }
