@@ -324,6 +324,10 @@ namespace MideTro.IconChanger
                 // handler saved through cfdFile.
                 ConfigurationStore csFile = new ConfigurationStore(GetConfigurationFilePath());
 
+                // Without a logon that loaded the settings, the page's boxes make a new item.
+                if (ciConfigItem == null)
+                    ciConfigItem = new ConfigurationItem();
+
                 // The flags in memory are updated before the file is written, so they stay changed
                 // even if Save throws and false is returned.
                 ciConfigItem.DontAskForLayoutChangeContact = !ucLayout.ckbContact.Checked;
