@@ -30,7 +30,7 @@ namespace MideTro.Tests
         }
 
         [Fact]
-        public void TheHistoryAndActivityWindowsGetTheButtonAtTheirTopRightOnlyBehindTheLicence()
+        public void TheHistoryAndActivityWindowsGetTheButtonAtTheirTopRightOnlyBehindTheLicenceNotAButtonWithTheirTitle()
         {
             LogOn();
             Form before = host.App.OpenHistoryWindow();
@@ -39,6 +39,9 @@ namespace MideTro.Tests
 
             Licence.Set(true);
             LogOn();
+            using var other = new Form { Controls = { new Button { Text = "Activity" } } };
+            other.Show();
+            Pump(() => false, 300);
             Form history = host.App.OpenHistoryWindow();
             Form activity = host.App.OpenActivityWindow();
             Pump(() => history.Controls.OfType<Button>().Any() && activity.Controls.OfType<Button>().Any());

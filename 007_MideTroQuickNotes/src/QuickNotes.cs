@@ -126,7 +126,8 @@ namespace MideTro.QuickNotes
                 m_btnShowQNItems = (System.Windows.Forms.Button)o;
 
             // A new menu is built on every click, so notes changed in the configuration appear on
-            // the next click without reopening the window.
+            // the next click without reopening the window. The previous one is disposed.
+            m_ctxtMenuQNItems?.Dispose();
             m_ctxtMenuQNItems = new ContextMenuStrip();
 
             foreach (NoteItem o_note in m_itemConfig.Notes)

@@ -35,15 +35,14 @@ namespace MideTro.QuickNotes
         public bool PreFilterMessage(ref Message message)
         {
             Control control = Control.FromHandle(message.HWnd);
-            if (control != null)
+            // Only a form counts: a button or label with the same caption is passed over.
+            if (control is Form)
             {
                 // Each flag is set once and never cleared, so each event fires at most once per
                 // WindowManager; a later Activity or History dialog raises nothing.
                 if (!ActivityWindowFound && control.Text == "Activity")
                 {
                     ActivityWindowFound = true;
-                    // The cast yields null when the titled control is not a Form, so subscribers
-                    // can receive null.
                     ActivityWindowOpened(control as Form);
                 }
                 else if (!HistoryWindowFound && (control.Text == "History" || control.Text == GetResourceString(1714) || control.Text == GetResourceString(1740)))
