@@ -137,13 +137,15 @@ namespace MideTro.Tests
         }
 
         [Fact]
-        public void CancelAsksAndClosesTheHostFormOnlyOnYes()
+        public void CancelAsksAndClosesTheHostFormOnlyOnYesAlsoAfterTheImport()
         {
             using var host = new TestHost();
             host.LogOn();
             var (form, page) = Open(host);
             using (form)
             {
+                Dialogs.Answer(() => Next(page, 4), "OK");
+                Get<Button>(page, "btnPrevious").PerformClick();
                 Assert.Equal(new[] { ": GetString(6312)" }, Dialogs.Answer(Get<Button>(page, "btnCancel").PerformClick, "No"));
                 Assert.False(form.IsDisposed);
                 Dialogs.Answer(Get<Button>(page, "btnCancel").PerformClick, "Yes");

@@ -263,14 +263,15 @@ namespace MideTro.SchemaImport {
 		/// <summary>
 		/// Order matters: the calculated fields are created first, then the temp file named after
 		/// the current database, then the command, then the optional rewrite. Any exception skips
-		/// the remaining steps and the message box. Navigation is re-enabled in every case.
+		/// the remaining steps and the message box, and is logged. Navigation is re-enabled in
+		/// every case.
 		/// </summary>
 		private void RunImport() {
 			DisableNavigation();
+			Form parentForm = null;
 			try {
-				Form parentForm = this.Parent.Parent as Form;
-				// This handler is never removed. From here on, every Close() on the parent form is
-				// cancelled.
+				parentForm = this.Parent.Parent as Form;
+				// While the import runs, every Close() on the parent form is cancelled.
 				parentForm.FormClosing += new FormClosingEventHandler(OnParentFormClosing);
 
 				UpdateCalculatedFields();
@@ -283,7 +284,12 @@ namespace MideTro.SchemaImport {
 					this.RewriteCustomEntitiesShortcut();
 				}
 				MessageBox.Show(GetResourceString(1626), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-			} catch { }
+			} catch (Exception ex) {
+				AppendLogEntry(ex.Message);
+			}
+			if (parentForm != null) {
+				parentForm.FormClosing -= new FormClosingEventHandler(OnParentFormClosing);
+			}
 			EnableNavigation();
 		}
 
@@ -358,7 +364,9 @@ namespace MideTro.SchemaImport {
 				this.createSchemaEntity(mutableEntities, GetResourceString(2840), GetResourceString(2840));
 				this.createSchemaEntity(mutableEntities, GetResourceString(2924), GetResourceString(2924));
 				this.AppendLogEntry(GetResourceString(2960));
-			} catch (Exception) { }
+			} catch (Exception ex) {
+				AppendLogEntry(ex.Message);
+			}
 		}
 
 		private void createSchemaEntity(CustomSubEntityManager<CustomSubEntity> mutableEntities, string name, string details) {
@@ -440,8 +448,8 @@ namespace MideTro.SchemaImport {
 						CreateCalculatedField(newField);
 					}
 				}
-			} catch (Exception) {
-				AppendLogEntry(GetResourceString(4020));
+			} catch (Exception ex) {
+				AppendLogEntry(ex.Message);
 			} finally {
 				try {
 					_actApplication.ActFramework.Database.UnlockDatabase();
@@ -507,8 +515,7 @@ namespace MideTro.SchemaImport {
 		}
 
 		private void btnFinish_Click(object sender, EventArgs e) {
-			// On any tab but the last, Finish only closes the host form, and that close is
-			// cancelled once the import has attached its handler.
+			// On any tab but the last, Finish only closes the host form.
 			if (tabControl.SelectedIndex != 5) {
 				(this.Parent.Parent as Form).Close();
 				return;
