@@ -85,7 +85,7 @@ namespace MideTro.Tests
             alex.Update();
             var serviceName = host.Framework.Contacts.GetContactFieldDescriptor("ServiceName", FieldNameType.Display);
 
-            // The handler's SendKeys.SendWait("Active Contact") returns at once here and types nothing.
+            // The handler's SendKeys.SendWait("{TAB}") returns at once here and types nothing.
             Assert.Empty(Dialogs.Answer(() => serviceName.SetValue(alex, "gold"), "OK"));
             CustomSubEntity parent = parents.GetCustomSubEntities(alex, null).Single();
             Assert.Equal("Gold", Value(parent, "ServiceName"));
@@ -122,6 +122,21 @@ namespace MideTro.Tests
             parent.Update();
             Assert.Empty(Dialogs.Answer(() => serviceName.SetValue(alex, "Silver"), "OK"));
             Assert.Equal("Silver", Value(parent, "ServiceName"));
+        }
+
+        [Fact]
+        public void AfterNoCurrentContactTheNextContactsServiceNameChangeIsHandled()
+        {
+            using var host = new TestHost();
+            var (parents, _) = ServiceTables(host);
+            LogOn(host);
+            Contact bea = host.Framework.Contacts.GetContacts()[1];
+
+            host.App.SetCurrentContact(null);
+            host.App.SetCurrentContact(bea);
+            host.Framework.Contacts.GetContactFieldDescriptor("ServiceName", FieldNameType.Display).SetValue(bea, "Silver");
+
+            Assert.Equal("Silver", Value(parents.GetCustomSubEntities(bea, null).Single(), "ServiceName"));
         }
 
         /// <summary>The matrix tables that ProgressWindow reads; templates "Standard Week", "Standard Weekend", "Other".</summary>

@@ -281,10 +281,13 @@ namespace MideTro.ServiceMatrixGlobal
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Properties.Resource.Title, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
 
-            // The window closes after every path, including when an exception is swallowed by the
-            // outer catch.
+            // The window closes after every path, including after an error shown by the outer
+            // catch.
             Close();
         }
 

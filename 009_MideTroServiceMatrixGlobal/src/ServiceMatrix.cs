@@ -97,6 +97,7 @@ namespace MideTro.ServiceMatrixGlobal
             currentUser.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
             currentUser.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
 
+            ActApp.CurrentContactChanged -= new EventHandler(OnCurrentContactChanged);
             ActApp.CurrentContactChanged += new EventHandler(OnCurrentContactChanged);
         }
 
@@ -127,6 +128,10 @@ namespace MideTro.ServiceMatrixGlobal
                 contactInitialized = true;
             }
 
+            // With no current contact, nothing is watched until the next change.
+            if (currentUser == null)
+                return;
+
             currentUser.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
             currentUser.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
         }
@@ -148,9 +153,10 @@ namespace MideTro.ServiceMatrixGlobal
                 // joined the same way and compared without regard to case.
                 if (currentUser != null && (o.ToLower() == cfdServiceName.TableName.ToLower() + "." + cfdServiceName.ColumnName.ToLower()))
                 {
-                    // The keystrokes go to whichever window has focus, and DoEvents processes
-                    // queued messages, these included, before the field value is read.
-                    SendKeys.SendWait("Active Contact");
+                    // A Tab goes to whichever window has focus and leaves the edited field, and
+                    // DoEvents processes queued messages, these included, before the field value is
+                    // read.
+                    SendKeys.SendWait("{TAB}");
                     Application.DoEvents();
 
                     string serviceValue = getFieldValue(ActApp.ApplicationState.CurrentContact, cfdServiceName);
