@@ -50,7 +50,7 @@ namespace MideTro.Tests
         }
 
         [Fact]
-        public void APickWritesThePrimaryRowsBlockToTheContactAndSavesIt()
+        public void APickWritesTheChosenRowsBlockToTheContactAndSavesItAlsoWithoutAPrimaryRow()
         {
             using var host = new TestHost();
             MideTroAddressLabelDropdown dropdown = Place(host);
@@ -58,12 +58,21 @@ namespace MideTro.Tests
 
             dropdown.SelectedItem = "Office";
 
-            string block = string.Join(Environment.NewLine, "Alex Admin", "12", "Elm Street", "Springfieldk.nt(1106)Ontariok.nt(1106)K1A 0B1", "Canada");
+            string block = string.Join(Environment.NewLine, "Alex Admin", "400", "King Street", "Torontok.nt(1106)Ontariok.nt(1106)M5H 1A1", "Canada");
             Contact alex = host.Demo.Administrator.Contact;
             Assert.Equal(block, Field(host, "k.nt(858)").GetValue(alex));
             Assert.Equal(true, Field(host, "k.nt(790)").GetValue(alex));
             var saved = new Criteria(LogicalOperator.None, 0, 0, host.Framework.Lookups.GetCriteriaColumn(Field(host, "k.nt(858)")), OperatorEnum.EqualTo, block);
             Assert.Equal("Alex Admin", Assert.Single(host.Framework.Lookups.LookupContactsReplace(new[] { saved }, false, false).GetContacts(null)).ToString());
+
+            Contact bea = Contact(host, 1);
+            host.Demo.AddAddress(bea, "Cottage", "3", "Lake Road", "Muskoka", "Ontario", "P1H 1A1", "Canada", false);
+            host.App.SetCurrentContact(bea);
+            dropdown.SelectedItem = "Cottage";
+            Assert.Equal(string.Join(Environment.NewLine, "Bea Baker", "3", "Lake Road", "Muskokak.nt(1106)Ontariok.nt(1106)P1H 1A1", "Canada"), Field(host, "k.nt(858)").GetValue(bea));
+
+            host.App.SetCurrentContact(Contact(host, 2));
+            Assert.StartsWith(": System.NullReferenceException", Assert.Single(Dialogs.Answer(() => dropdown.SelectedItem = "Home", "OK")));
         }
 
         [Fact]

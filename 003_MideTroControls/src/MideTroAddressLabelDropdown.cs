@@ -95,8 +95,9 @@ namespace MideTro.Controls
                 Items.Clear();
                 ColSetup();
                 // The handler is attached only after the descriptors and items are ready, because
-                // AssignLabelFromAddress depends on them.
-                ActApplication.Instance.CurrentContactChanged += new System.EventHandler(AssignLabelFromAddress);
+                // AssignLabelFromAddress depends on them; without the address table it is not.
+                if (_customSubEntityManager != null)
+                    ActApplication.Instance.CurrentContactChanged += new System.EventHandler(AssignLabelFromAddress);
             }
             catch { }
         }
@@ -119,7 +120,7 @@ namespace MideTro.Controls
         {
             _customEntityDescriptor = (CustomEntityDescriptor)_activeProgramApplication.ActFramework.CustomEntities.GetEntityDescriptor("k.nt(0)");
             // Without this descriptor, setup stops before any fields are resolved and before the
-            // pick list is loaded, so the dropdown stays empty.
+            // pick list is loaded, so the dropdown stays empty and follows no contact.
             if (_customEntityDescriptor == null)
             {
                 return;
@@ -252,7 +253,7 @@ namespace MideTro.Controls
                     // FieldValue return "" rather than null.
                     if (Text.ToLower() != currentLabel.ToLower())
                     {
-                        // The address block is built from the fields of the flagged sub-entity cs.
+                        // The address block is built from the row with the picked label.
                         lblAssign = AssignLabel(Text, _currentContact, cs);
                         _addressLabelCfd.SetValue(_currentContact, lblAssign);
                         _forWhomAdContactFD.SetValue(_currentContact, true);
@@ -261,21 +262,33 @@ namespace MideTro.Controls
                         _currentContact.Update();
                     }
                 }
-                catch { }
+                catch (Exception exc)
+                {
+                    MessageBox.Show(exc.ToString());
+                }
             }
             base.OnSelectedValueChanged(e);
         }
 
         /// <summary>
-        /// Builds the block in a fixed order: contact name, attention, street number, street name,
-        /// then city, province and postal code on one line, then country. Empty parts are skipped
-        /// with their separators. For example, with no attention the result has four lines: name,
-        /// number, street, and city{sep}province{sep}postal, followed by country. Country has no
-        /// line break after it.
+        /// Builds the block from the contact's first row with the label, ignoring case, or from c
+        /// when no row has it, in a fixed order: contact name, attention, street number, street
+        /// name, then city, province and postal code on one line, then country. Empty parts are
+        /// skipped with their separators. For example, with no attention the result has four
+        /// lines: name, number, street, and city{sep}province{sep}postal, followed by country.
+        /// Country has no line break after it.
         /// </summary>
         private string AssignLabel(string label, Contact _currentContact, CustomSubEntity c)
         {
             string al = "";
+            foreach (CustomSubEntity cs in (DataList<CustomSubEntity>)_customSubEntityManager.GetCustomSubEntities(_currentContact, new SortCriteria[0]))
+            {
+                if (FieldValue(_addressLabel, cs).ToLower() == label.ToLower())
+                {
+                    c = cs;
+                    break;
+                }
+            }
             string ftAttention = FieldValue(_attention, c);
             string StrNum = FieldValue(_streetNumber, c);
             string StrName = FieldValue(_streetName, c);
@@ -318,6 +331,11 @@ namespace MideTro.Controls
             {
                 al += PostalCode;
                 al += Environment.NewLine;
+            }
+            else if (al.EndsWith("k.nt(1106)"))
+            {
+                // Without a postal code, the line ends at its last part and breaks all the same.
+                al = al.Remove(al.Length - "k.nt(1106)".Length) + Environment.NewLine;
             }
             if (!string.IsNullOrEmpty(Country))
             {
