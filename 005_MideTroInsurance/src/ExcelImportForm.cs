@@ -266,10 +266,7 @@ namespace MideTro.Insurance
                             {
                                 if (dictionary[indexer] == text3)
                                 {
-                                    // This one indexes UsedRange.Rows, while the first criterion
-                                    // indexes sheet.Cells. The two give the same cell only when
-                                    // the used range starts at A1.
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text3), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.UsedRange.Rows[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text3), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
                                 }
                             }
                         }
@@ -279,7 +276,7 @@ namespace MideTro.Insurance
                             {
                                 if (dictionary[indexer] == text4)
                                 {
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text4), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.UsedRange.Rows[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text4), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
                                 }
                             }
                         }
@@ -531,7 +528,7 @@ namespace MideTro.Insurance
 
         private void btnMapContactFields_Click(object sender, EventArgs args)
         {
-            FieldMapperForm fieldMapperForm = new FieldMapperForm();
+            using FieldMapperForm fieldMapperForm = new FieldMapperForm();
             fieldMapperForm.ContactFieldMap = this.ContactFieldMapSet;
             fieldMapperForm.ExcelColumns = this.ExcelColumns;
             fieldMapperForm.ActFields = _actFwk.Contacts.GetMutableEntityFieldDescriptors().Select(field => field.DisplayName).ToArray();
@@ -549,7 +546,7 @@ namespace MideTro.Insurance
 
         private void btnLoadMap_Click(object sender, EventArgs args)
         {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
+            using OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = e.n.adf(826);
             openFileDialog.InitialDirectory = this.FIELD_MAP_CONFIG_PATH;
             if (openFileDialog.ShowDialog() == DialogResult.OK)
@@ -560,7 +557,7 @@ namespace MideTro.Insurance
 
         private void btnSaveMap_Click(object sender, EventArgs args)
         {
-            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            using SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Filter = e.n.adf(826);
             saveFileDialog.InitialDirectory = this.FIELD_MAP_CONFIG_PATH;
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
