@@ -31,8 +31,7 @@ namespace MideTro.Plugin
 
 		private void lnkTitleHelp_MouseLeave(object sender, EventArgs e)
 		{
-			// Hide is given this control, not the link the tip was shown on.
-			toolTip.Hide(this);
+			toolTip.Hide(lnkTitleHelp);
 		}
 
 		private void lnkTitleHelp_Click(object sender, EventArgs e)
@@ -49,7 +48,7 @@ namespace MideTro.Plugin
 
 		private void lnkCompanyNameHelp_MouseLeave(object sender, EventArgs e)
 		{
-			toolTip.Hide(this);
+			toolTip.Hide(lnkCompanyNameHelp);
 		}
 
 		private void ucConfig_Load(object sender, EventArgs e)
