@@ -25,7 +25,7 @@ internal class ConfigurationStore
         FilePath = (string)ConfigFolder + (string)DefaultFileName;
     }
 
-    private static string GetStoreResourceString(int id) => (string)e.ResourceProvider.pf(id);
+    private static string GetStoreResourceString(int id) => e.ResourceProvider.pf(id);
 
     /// <summary>
     /// Returns null when the file is absent; any other failure is rethrown with the cause's message

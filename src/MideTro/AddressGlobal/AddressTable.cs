@@ -403,7 +403,7 @@ namespace MideTro.AddressGlobal
                     RemoveCommand(command);
 
                 Act.UI.Core.CommandBarControl parent = ActApp.Explorer.CommandBarCollection[GetResourceString(2982)].ControlCollection[GetParentCommand(command)];
-                Act.UI.Core.CommandBarButton button = new Act.UI.Core.CommandBarButton(text, text, (EventHandler)null, command, (Image)null, (Image)null);
+                Act.UI.Core.CommandBarButton button = new Act.UI.Core.CommandBarButton(text, text, null, command, null, null);
                 button.DisplayStyle = Act.UI.Core.CommandBarControl.ItemDisplayStyle.ImageAndText;
                 if (icon != null)
                     button.Icon = icon;
@@ -443,13 +443,13 @@ namespace MideTro.AddressGlobal
                 contact.Fields.FieldChanged -= OnFieldChanged;
             // The configuration is reloaded on every contact change, so settings saved by an
             // administrator apply without logging on again.
-            contact = (Contact)ActApp.ApplicationState.CurrentContact;
+            contact = ActApp.ApplicationState.CurrentContact;
             // On the first call, from logon with null arguments, the current user's own contact is
             // watched instead of the current contact. After that, every change follows the current
             // contact.
             if (!m_bSubscribed)
             {
-                contact = (Contact)ActApp.ActFramework.CurrentUser.Contact;
+                contact = ActApp.ActFramework.CurrentUser.Contact;
                 m_bSubscribed = true;
             }
 
@@ -799,14 +799,14 @@ namespace MideTro.AddressGlobal
         {
             // The labels table is looked up by the name set in the constructor. A missing table or
             // manager leaves labels unavailable.
-            myCustomEntityDescriptor = (CustomEntityDescriptor)((CustomEntityManager)ActApp.ActFramework.CustomEntities).GetEntityDescriptor(sLabelsName);
+            myCustomEntityDescriptor = ActApp.ActFramework.CustomEntities.GetEntityDescriptor(sLabelsName);
             if (myCustomEntityDescriptor == null)
             {
                 m_bLabelsAvailable = false;
                 return;
             }
 
-            myMultiHomePeopleManager = ((CustomEntityManager)ActApp.ActFramework.CustomEntities).GetSubEntityManager<ActCustomEntity>(myCustomEntityDescriptor);
+            myMultiHomePeopleManager = ActApp.ActFramework.CustomEntities.GetSubEntityManager<ActCustomEntity>(myCustomEntityDescriptor);
             if (myMultiHomePeopleManager != null)
                 m_bLabelsAvailable = true;
             else

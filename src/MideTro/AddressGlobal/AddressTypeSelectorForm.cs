@@ -35,7 +35,7 @@ public class AddressTypeSelectorForm : Form
     /// <summary>
     /// Prompt text and form name come from an indexed resource lookup keyed by the number given.
     /// </summary>
-    private static string GetResourceString(int id) => (string)e.ResourceProvider.pf(id);
+    private static string GetResourceString(int id) => e.ResourceProvider.pf(id);
 
     private void InitializeComponent()
     {

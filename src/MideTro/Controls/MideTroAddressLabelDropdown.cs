@@ -118,14 +118,14 @@ namespace MideTro.Controls
 
         private void ColSetup()
         {
-            _customEntityDescriptor = (CustomEntityDescriptor)_activeProgramApplication.ActFramework.CustomEntities.GetEntityDescriptor("k.nt(0)");
+            _customEntityDescriptor = _activeProgramApplication.ActFramework.CustomEntities.GetEntityDescriptor("k.nt(0)");
             // Without this descriptor, setup stops before any fields are resolved and before the
             // pick list is loaded, so the dropdown stays empty and follows no contact.
             if (_customEntityDescriptor == null)
             {
                 return;
             }
-            _customSubEntityManager = ((CustomEntityManager)_activeProgramApplication.ActFramework.CustomEntities).GetSubEntityManager<CustomSubEntity>(_customEntityDescriptor);
+            _customSubEntityManager = _activeProgramApplication.ActFramework.CustomEntities.GetSubEntityManager<CustomSubEntity>(_customEntityDescriptor);
 
             ContactManager contacts = _activeProgramApplication.ActFramework.Contacts;
             _displayStreetNumberCfd = contacts.GetContactFieldDescriptor("k.nt(22)", true);
@@ -172,7 +172,7 @@ namespace MideTro.Controls
             int i = 0;
             ContactFieldDescriptor cfd = null;
 
-            cfDescArray = (ContactFieldDescriptor[])_activeProgramApplication.ActFramework.Contacts.GetContactFieldDescriptors();
+            cfDescArray = _activeProgramApplication.ActFramework.Contacts.GetContactFieldDescriptors();
             // The match is on display name, ignoring case. The first match wins, and null is
             // returned when no field has that name.
             for (i = 0; i < cfDescArray.Length; i++)
@@ -192,7 +192,7 @@ namespace MideTro.Controls
             int i = 0;
             MutableEntityFieldDescriptor mefd = null;
 
-            meFdArray = (MutableEntityFieldDescriptor[])_customSubEntityManager.GetCustomEntityFieldDescriptors();
+            meFdArray = _customSubEntityManager.GetCustomEntityFieldDescriptors();
             // Same display-name rule as CfDescriptor, applied to the sub-entity's fields instead
             // of the contact's.
             for (i = 0; i < meFdArray.Length; i++)
@@ -215,13 +215,13 @@ namespace MideTro.Controls
             _contactLoaded = false;
             try
             {
-                _currentContact = (Contact)_activeProgramApplication.ApplicationState.CurrentContact;
+                _currentContact = _activeProgramApplication.ApplicationState.CurrentContact;
                 // The first contact-change event loads the current user's own contact instead of
                 // the application's current contact; the flag makes this happen only once per
                 // control.
                 if (_userContactLoaded == false)
                 {
-                    _currentContact = (Contact)_activeProgramApplication.ActFramework.CurrentUser.Contact;
+                    _currentContact = _activeProgramApplication.ActFramework.CurrentUser.Contact;
                     _userContactLoaded = true;
                 }
                 CustomSubEntity _currentCs = null;

@@ -213,7 +213,7 @@ namespace MideTro.Host
         private void AddMenu(string text, string toolTip, string name, System.Drawing.Image image, System.Drawing.Image largeImage)
         {
             CommandBarButton button;
-            button = new CommandBarButton(text, toolTip, (EventHandler)null, name, image, largeImage);
+            button = new CommandBarButton(text, toolTip, null, name, image, largeImage);
             SetParentControls(button, GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))));
             AddControl(GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))), button);
         }
@@ -235,7 +235,7 @@ namespace MideTro.Host
                     RemoveMenuItem(name);
                 }
                 parent = (CommandBarControl)GetControl(GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))), GetParentPath(name));
-                button = new CommandBarButton(caption, caption, (EventHandler)null, name, (System.Drawing.Image)null, (System.Drawing.Image)null);
+                button = new CommandBarButton(caption, caption, null, name, null, null);
                 SetDisplayStyle(button, CommandBarControl.ItemDisplayStyle.ImageAndText);
                 if (icon != null)
                 {

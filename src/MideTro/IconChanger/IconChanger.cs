@@ -87,7 +87,7 @@ namespace MideTro.IconChanger
 
             // Both the type code and the create flag are passed to the workgroup supplemental file
             // manager as they stand.
-            sReturn = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath((Act.Framework.SupplementalFiles.SupplementalType)4, true);
+            sReturn = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Images, true);
             // Adds a trailing backslash so the configuration class gets a folder path. An empty
             // string returned here would throw, since Substring would start at -1.
             if (!sReturn.Substring(sReturn.Length - 1, 1).Equals(@"\"))

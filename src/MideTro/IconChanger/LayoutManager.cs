@@ -40,7 +40,7 @@ namespace MideTro.IconChanger
 
                 // A null from Load means no saved settings, so a fresh item is used with every
                 // flag false, and every view will prompt.
-                ciConfigItem = (ConfigurationItem)cfdFile.Load();
+                ciConfigItem = cfdFile.Load();
                 if (ciConfigItem == null)
                 {
                     ciConfigItem = new ConfigurationItem();
@@ -77,7 +77,7 @@ namespace MideTro.IconChanger
             // add-in is reloaded.
             if (!blnCalledFromSave)
             {
-                Dialog = (LayoutFileInfo[])ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
+                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
                 for (a = 0; a < Dialog.Length; a++)
                 {
                     if (Dialog[a].layoutName.StartsWith(GetResourceString(0)))
@@ -129,7 +129,7 @@ namespace MideTro.IconChanger
 
                 // The first layout in list order whose name has the prefix is applied. If none
                 // matches, nothing changes and no message appears.
-                Dialog = (LayoutFileInfo[])ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
+                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
                 for (a = 0; a < Dialog.Length; a++)
                 {
                     LayoutFileInfo lfi = Dialog[a];
@@ -164,7 +164,7 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = (LayoutFileInfo[])ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Company);
+                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Company);
                 for (a = 0; a < Dialog.Length; a++)
                 {
                     LayoutFileInfo lfi = Dialog[a];
@@ -197,7 +197,7 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = (LayoutFileInfo[])ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Group);
+                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Group);
                 for (a = 0; a < Dialog.Length; a++)
                 {
                     LayoutFileInfo lfi = Dialog[a];
@@ -230,7 +230,7 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = (LayoutFileInfo[])ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Opportunity);
+                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Opportunity);
                 for (a = 0; a < Dialog.Length; a++)
                 {
                     LayoutFileInfo lfi = Dialog[a];
@@ -351,7 +351,7 @@ namespace MideTro.IconChanger
 
         private static string GetResourceString(int id)
         {
-            return (string)ResourceLookup.jq(id);
+            return ResourceLookup.jq(id);
         }
 
     }

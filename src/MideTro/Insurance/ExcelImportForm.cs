@@ -161,7 +161,7 @@ namespace MideTro.Insurance
                 fieldMap.ExcelField = column;
                 if (fieldMap.ExcelField.ToLower() == e.n.adf(208))
                 {
-                    descriptor = _actFwk.Contacts.GetContactFieldDescriptor(e.n.adf(226), (FieldNameType)2);
+                    descriptor = _actFwk.Contacts.GetContactFieldDescriptor(e.n.adf(226), FieldNameType.Display);
                     fieldMap.ActField = descriptor.DisplayName;
                 }
                 this.ContactFieldMapSet.Add(fieldMap);
@@ -256,7 +256,7 @@ namespace MideTro.Insurance
                                     // rows were added in header order and Excel columns are
                                     // 1-based. Example: grid row 0 reads column 1 (A).
                                     text = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2);
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text2), (ComparisonFilterCriteria.Operation)0, text));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text2), ComparisonFilterCriteria.Operation.EqualTo, text));
                                 }
                             }
                         }
@@ -266,7 +266,7 @@ namespace MideTro.Insurance
                             {
                                 if (dictionary[indexer] == text3)
                                 {
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text3), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text3), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
                                 }
                             }
                         }
@@ -276,7 +276,7 @@ namespace MideTro.Insurance
                             {
                                 if (dictionary[indexer] == text4)
                                 {
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text4), (ComparisonFilterCriteria.Operation)0, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text4), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
                                 }
                             }
                         }
@@ -382,14 +382,14 @@ namespace MideTro.Insurance
                         {
                             // Each criterion is given logical operator 1, and the last one is
                             // reset to 0 below. That way no operator trails the final criterion.
-                            var criteria = new Criteria((LogicalOperator)1, 0, 0, criteriaColumn, (OperatorEnum)3, filter_value);
+                            var criteria = new Criteria(LogicalOperator.And, 0, 0, criteriaColumn, OperatorEnum.EqualTo, filter_value);
                             fieldmatch_criteria_list.Add(criteria);
                         }
                     }
                 }
                 if (fieldmatch_criteria_list.Count > 0)
                 {
-                    fieldmatch_criteria_list[fieldmatch_criteria_list.Count - 1].LogicalOperator = (LogicalOperator)0;
+                    fieldmatch_criteria_list[fieldmatch_criteria_list.Count - 1].LogicalOperator = LogicalOperator.None;
                 }
 
                 // With no criteria an empty array is passed to the lookup. The record's contacts
@@ -435,14 +435,14 @@ namespace MideTro.Insurance
             {
                 switch (descriptor.ACTFieldType)
                 {
-                    case (FieldDataType)1:
-                    case (FieldDataType)2:
-                    case (FieldDataType)3:
-                    case (FieldDataType)4:
-                    case (FieldDataType)5:
-                    case (FieldDataType)6:
-                    case (FieldDataType)16:
-                    case (FieldDataType)17:
+                    case FieldDataType.Character:
+                    case FieldDataType.Email:
+                    case FieldDataType.Memo:
+                    case FieldDataType.Phone:
+                    case FieldDataType.Url:
+                    case FieldDataType.InitialCaps:
+                    case FieldDataType.Uppercase:
+                    case FieldDataType.Lowercase:
                         try
                         {
                             descriptor.SetValue(entity, value);
@@ -452,10 +452,10 @@ namespace MideTro.Insurance
                             LogFieldError(descriptor, ex);
                         }
                         break;
-                    case (FieldDataType)10:
-                    case (FieldDataType)11:
-                    case (FieldDataType)12:
-                    case (FieldDataType)13:
+                    case FieldDataType.Date:
+                    case FieldDataType.DateTime:
+                    case FieldDataType.Time:
+                    case FieldDataType.AnnualEvent:
                         try
                         {
                             // DateTime.Parse uses the current culture. An empty cell fails the
@@ -468,8 +468,8 @@ namespace MideTro.Insurance
                             LogFieldError(descriptor, ex);
                         }
                         break;
-                    case (FieldDataType)8:
-                    case (FieldDataType)9:
+                    case FieldDataType.Decimal:
+                    case FieldDataType.Currency:
                         try
                         {
                             // An empty string throws here, so blank cells leave numeric fields
@@ -482,7 +482,7 @@ namespace MideTro.Insurance
                             LogFieldError(descriptor, ex);
                         }
                         break;
-                    case (FieldDataType)7:
+                    case FieldDataType.Number:
                         try
                         {
                             int number = Convert.ToInt32(value);
@@ -493,7 +493,7 @@ namespace MideTro.Insurance
                             LogFieldError(descriptor, ex);
                         }
                         break;
-                    case (FieldDataType)0:
+                    case FieldDataType.YesNo:
                         try
                         {
                             // The first two values compare upper-cased; the third compares as is.

@@ -148,7 +148,7 @@ namespace MideTro.Plugin
 		private static string GetString(int id)
 		{
 			// The cast assumes every id used here resolves to a string.
-			return (string)ResourceStrings.ib(id);
+			return ResourceStrings.ib(id);
 		}
 
 		private ToolTip toolTip;

@@ -53,7 +53,7 @@ namespace MideTro.QuickNotes
                 // defaults below, so m_itemConfig is never null once the licence is activated.
                 m_itemConfig = (ConfigurationItem)m_licMgr.getConfig();
                 if (m_itemConfig == null)
-                    m_itemConfig = (ConfigurationItem)ConfigurationItem.Seed();
+                    m_itemConfig = ConfigurationItem.Seed();
             }    
         }
 
@@ -134,7 +134,7 @@ namespace MideTro.QuickNotes
             {
                 // Items.Add(string) already adds the item to the menu and returns it; the click
                 // handler is attached to that returned item.
-                System.Windows.Forms.ToolStripItem menuItem = (System.Windows.Forms.ToolStripItem)m_ctxtMenuQNItems.Items.Add(o_note.Name);
+                System.Windows.Forms.ToolStripItem menuItem = m_ctxtMenuQNItems.Items.Add(o_note.Name);
                 menuItem.Click += new EventHandler(addQuickNote);
                 m_ctxtMenuQNItems.Items.Add(menuItem);
             }
@@ -178,7 +178,7 @@ namespace MideTro.QuickNotes
         private string getConfigFolder()
         {
             string sPath = "";
-            sPath = (string)ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Media, true);
+            sPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Media, true);
 
             // This throws if the path is empty. Adding a trailing backslash lets callers append a
             // file name directly, so "C:\\Media" becomes "C:\\Media\\".

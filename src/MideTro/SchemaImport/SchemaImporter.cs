@@ -34,7 +34,7 @@ namespace MideTro.SchemaImport
         {
             set
             {
-                m_actApplication = (ActApplication)value;
+                m_actApplication = value;
             }
             get
             {
@@ -50,7 +50,7 @@ namespace MideTro.SchemaImport
         {
             get
             {
-                return (string)ResourceProvider.oq(912);
+                return ResourceProvider.oq(912);
             }
         }
 
@@ -62,7 +62,7 @@ namespace MideTro.SchemaImport
         {
             get
             {
-                return (string)ResourceProvider.oq(962);
+                return ResourceProvider.oq(962);
             }
         }
 
@@ -74,7 +74,7 @@ namespace MideTro.SchemaImport
         {
             get
             {
-                return (string)ResourceProvider.oq(1072);
+                return ResourceProvider.oq(1072);
             }
         }
 
@@ -86,7 +86,7 @@ namespace MideTro.SchemaImport
         {
             get
             {
-                return (string)ResourceProvider.oq(1100);
+                return ResourceProvider.oq(1100);
             }
         }
 

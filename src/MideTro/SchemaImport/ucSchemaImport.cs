@@ -52,7 +52,7 @@ namespace MideTro.SchemaImport {
 				string PADFile = string.Empty;
 				// Ensures the folder path ends in a backslash, e.g. "C:\Pad" becomes "C:\Pad\". An
 				// empty path throws in Substring.
-				PADFile = _actApplication.ActFramework.SupplementalFileManager.Workgroup.GetTypePath((SupplementalType)3, true);
+				PADFile = _actApplication.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.Templates, true);
 
 				if (PADFile.Substring(PADFile.Length - 1, 1).Equals(@"\")) {
 					return PADFile;
@@ -110,7 +110,7 @@ namespace MideTro.SchemaImport {
 			Guid userContactID = _actApplication.ActFramework.CurrentUser.Contact.ID;
 			// Finds the user whose contact matches the current user's contact. If none matches,
 			// the contact's ToString() is returned instead of a log-on name.
-			IEnumerable<User> users = ((IEnumerable<User>)_actApplication.ActFramework.Users.Users).Where(user => user.Contact.ID == userContactID);
+			IEnumerable<User> users = _actApplication.ActFramework.Users.Users.Where(user => user.Contact.ID == userContactID);
 
 			if (users == null) {
 				return _actApplication.ActFramework.CurrentUser.Contact.ToString();
@@ -298,8 +298,8 @@ namespace MideTro.SchemaImport {
 				try {
 					// The database is locked while the field attribute is saved. Unlocking sits in
 					// its own try, so a failed unlock does not stop the file writes below.
-					_actApplication.ActFramework.Database.LockDatabase((DatabaseLockReason)4);
-					FieldDescriptorCollection collection = _actApplication.ActFramework.Fields.GetFields((RecordType)0);
+					_actApplication.ActFramework.Database.LockDatabase(DatabaseLockReason.SchemaChange);
+					FieldDescriptorCollection collection = _actApplication.ActFramework.Fields.GetFields(RecordType.Contact);
 					FieldDescriptor fieldToFix = null;
 					foreach (FieldDescriptor field in collection) {
 						// Case-insensitive match. The first matching field is used.
@@ -373,16 +373,16 @@ namespace MideTro.SchemaImport {
 			// Looks up existing records whose name field equals name. A new record is created only
 			// when there is no match, so repeated runs add no duplicates.
 			CustomEntityList<CustomSubEntity> entList = mutableEntities.GetCustomEntities(new SortCriteria[] { }, new IFilterCriteria[] {
-						new ComparisonFilterCriteria(mutableEntities.GetMutableEntityFieldDescriptor(GetResourceString(3004), (FieldNameType)2),
-							(ComparisonFilterCriteria.Operation)0, name) } );
+						new ComparisonFilterCriteria(mutableEntities.GetMutableEntityFieldDescriptor(GetResourceString(3004), FieldNameType.Display),
+							ComparisonFilterCriteria.Operation.EqualTo, name) } );
 
 			if (entList == null || entList.Count == 0) {
 				CustomSubEntity newEntity = mutableEntities.CreateCustomEntity();
 
-				newEntity.CustomEntityFields[GetResourceString(3032), (FieldNameType)2] = 200.0m;
-				newEntity.CustomEntityFields[GetResourceString(3004), (FieldNameType)2] = name;
-				newEntity.CustomEntityFields[GetResourceString(3062), (FieldNameType)2] = name;
-				newEntity.CustomEntityFields[GetResourceString(3104), (FieldNameType)2] = GetResourceString(3130);
+				newEntity.CustomEntityFields[GetResourceString(3032), FieldNameType.Display] = 200.0m;
+				newEntity.CustomEntityFields[GetResourceString(3004), FieldNameType.Display] = name;
+				newEntity.CustomEntityFields[GetResourceString(3062), FieldNameType.Display] = name;
+				newEntity.CustomEntityFields[GetResourceString(3104), FieldNameType.Display] = GetResourceString(3130);
 				// Links the new record to the current user's contact before saving it.
 				newEntity.SetContacts(_actApplication.ActFramework.Contacts.GetContactAsContactList(_actApplication.ActFramework.CurrentUser.Contact));
 
@@ -395,7 +395,7 @@ namespace MideTro.SchemaImport {
 
 		private void UpdateCalculatedFields() {
 			try {
-				FieldDescriptorCollection collection = _actApplication.ActFramework.Fields.GetFields((RecordType)0);
+				FieldDescriptorCollection collection = _actApplication.ActFramework.Fields.GetFields(RecordType.Contact);
 				bool calculatedFieldExists = false;
 				bool linkedFieldExists = false;
 				FieldDescriptor sourceField = null;
@@ -417,13 +417,13 @@ namespace MideTro.SchemaImport {
 
 				// The lock covers every field save below and is released in finally, even after an
 				// exception.
-				_actApplication.ActFramework.Database.LockDatabase((DatabaseLockReason)4);
+				_actApplication.ActFramework.Database.LockDatabase(DatabaseLockReason.SchemaChange);
 				AppendLogEntry(GetResourceString(3348));
 
 				if (!calculatedFieldExists) {
 					AppendLogEntry(GetResourceString(3410));
 					Application.DoEvents();
-					FieldDescriptor fieldDescriptor = new FieldDescriptor(GetResourceString(3452), (RecordType)0, (FieldDataType)7);
+					FieldDescriptor fieldDescriptor = new FieldDescriptor(GetResourceString(3452), RecordType.Contact, FieldDataType.Number);
 					fieldDescriptor.IsCalculated = true;
 					fieldDescriptor.ColumnCalDefinition = GetResourceString(3462);
 					fieldDescriptor.ColumnCalDisplay = GetResourceString(3572);
@@ -441,7 +441,7 @@ namespace MideTro.SchemaImport {
 					} else {
 						AppendLogEntry(GetResourceString(3706));
 						AppendLogEntry(GetResourceString(3912));
-						FieldDescriptor newField = new FieldDescriptor(GetResourceString(3992), (RecordType)0, (FieldDataType)10);
+						FieldDescriptor newField = new FieldDescriptor(GetResourceString(3992), RecordType.Contact, FieldDataType.Date);
 						_actApplication.ActFramework.Fields.Save(newField);
 						AppendLogEntry(GetResourceString(4020));
 						_actApplication.ActFramework.Fields.RefreshSchema();
@@ -458,7 +458,7 @@ namespace MideTro.SchemaImport {
 		}
 
 		private void CreateCalculatedField(FieldDescriptor sourceField) {
-			FieldDescriptor fieldDescriptor = new FieldDescriptor(GetResourceString(4078), (RecordType)0, (FieldDataType)7);
+			FieldDescriptor fieldDescriptor = new FieldDescriptor(GetResourceString(4078), RecordType.Contact, FieldDataType.Number);
 			fieldDescriptor.IsCalculated = true;
 			// The definition wraps the source column name between two fixed strings. The display
 			// shows the column name alone.

@@ -253,7 +253,7 @@ namespace MideTro.ServiceMatrixGlobal
                     removeCommand(command);
 
                 CommandBarControl parentControl = ActApp.Explorer.CommandBarCollection["cmdMenuBarShortcuts"].ControlCollection[getParentControlName(command)];
-                CommandBarButton button = new CommandBarButton(caption, caption, (EventHandler)null, command, (Image)null, (Image)null);
+                CommandBarButton button = new CommandBarButton(caption, caption, null, command, null, null);
                 button.DisplayStyle = CommandBarControl.ItemDisplayStyle.ImageAndText;
                 button.Icon = Properties.Resources.MenuIcon;
                 button.HasSeparator = separator;
@@ -283,7 +283,7 @@ namespace MideTro.ServiceMatrixGlobal
         private void removeCommand(string command)
         {
             ActApp.RevokeCommand(command);
-            CommandBarControl control = (CommandBarControl)ActApp.Explorer.CommandBarCollection["cmdMenuBarShortcuts"].ControlCollection[command];
+            CommandBarControl control = ActApp.Explorer.CommandBarCollection["cmdMenuBarShortcuts"].ControlCollection[command];
             ActApp.Explorer.CommandBarCollection["cmdMenuBarShortcuts"].ControlCollection[getParentControlName(command)].RemoveSubItem(control);
         }
         #endregion
@@ -393,7 +393,7 @@ namespace MideTro.ServiceMatrixGlobal
         {
             // The service field is looked up again on every call, by display name without regard
             // to case, and comes back null when no field has that name.
-            return ((IEnumerable<MutableEntityFieldDescriptor>)serviceCEM.GetMutableEntityFieldDescriptors())
+            return serviceCEM.GetMutableEntityFieldDescriptors()
                 .Where(x => x.DisplayName.ToLower() == displayName.ToLower())
                 .FirstOrDefault();
         }
@@ -458,9 +458,9 @@ namespace MideTro.ServiceMatrixGlobal
         {
             try
             {
-                if ((field.GetValue((object)ee) == null)) return "";
+                if ((field.GetValue(ee) == null)) return "";
                 else
-                    return field.GetValue((object)ee).ToString();
+                    return field.GetValue(ee).ToString();
             }
             catch (Exception)
             {
@@ -479,39 +479,39 @@ namespace MideTro.ServiceMatrixGlobal
         [STAThread]
         private void LoadCustomEntityManagers()
         {
-            this.parentCED = (CustomEntityDescriptor)((CustomEntityManager)ActApp.ActFramework.CustomEntities).GetEntityDescriptor("Payroll");
+            this.parentCED = ActApp.ActFramework.CustomEntities.GetEntityDescriptor("Payroll");
             if (this.parentCED == null)
             {
                 this.activated = false;
                 return;
             }
-            this.parentCEM = ((CustomEntityManager)this.ActApp.ActFramework.CustomEntities).GetSubEntityManager<ActCustomEntity>(this.parentCED);
+            this.parentCEM = ActApp.ActFramework.CustomEntities.GetSubEntityManager<ActCustomEntity>(this.parentCED);
             if (this.parentCEM == null)
             {
                 this.activated = false;
                 return;
             }
 
-            this.serviceCED = (CustomEntityDescriptor)((CustomEntityManager)this.ActApp.ActFramework.CustomEntities).GetEntityDescriptor("CM_Services");
+            this.serviceCED = ActApp.ActFramework.CustomEntities.GetEntityDescriptor("CM_Services");
             if (this.serviceCED == null)
             {
                 this.activated = false;
                 return;
             }
-            this.serviceCEM = ((CustomEntityManager)this.ActApp.ActFramework.CustomEntities).GetSubEntityManager<ActCustomEntity>(this.serviceCED);
+            this.serviceCEM = ActApp.ActFramework.CustomEntities.GetSubEntityManager<ActCustomEntity>(this.serviceCED);
             if (this.serviceCEM == null)
             {
                 this.activated = false;
                 return;
             }
 
-            this.serviceNewCED = (CustomEntityDescriptor)((CustomEntityManager)this.ActApp.ActFramework.CustomEntities).GetEntityDescriptor("CM_Services_New");
+            this.serviceNewCED = ActApp.ActFramework.CustomEntities.GetEntityDescriptor("CM_Services_New");
             if (this.serviceNewCED == null)
             {
                 this.activated = false;
                 return;
             }
-            this.serviceNewCEM = ((CustomEntityManager)this.ActApp.ActFramework.CustomEntities).GetSubEntityManager<ActCustomEntity>(this.serviceNewCED);
+            this.serviceNewCEM = ActApp.ActFramework.CustomEntities.GetSubEntityManager<ActCustomEntity>(this.serviceNewCED);
             if (this.serviceNewCEM == null)
             {
                 this.activated = false;
