@@ -147,7 +147,6 @@ namespace MideTro.Plugin
 
 		private static string GetString(int id)
 		{
-			// The cast assumes every id used here resolves to a string.
 			return ResourceStrings.ib(id);
 		}
 
