@@ -42,7 +42,7 @@ namespace MideTro.Insurance
         private GroupBox groupBox2;
         private Label lblHandleAct;
         private ComboBox cmbHandleAct;
-        private DataGridViewPlus.DataGridViewPlus dgFieldMapping;
+        private DataGridView dgFieldMapping;
         private Button btnRun;
         private ProgressBar statusProgressBar;
         private GroupBox groupBox3;
@@ -629,7 +629,7 @@ namespace MideTro.Insurance
             this.btnCancel = new Button();
             this.btnLoadMap = new Button();
             this.btnSaveMap = new Button();
-            this.dgFieldMapping = new DataGridViewPlus.DataGridViewPlus();
+            this.dgFieldMapping = new DataGridView();
             this.bsGridViewColExcelFields = new DataGridViewTextBoxColumn();
             this.Column1 = new DataGridViewComboBoxColumn();
             this.groupBox1.SuspendLayout();
