@@ -95,7 +95,7 @@ namespace MideTro.Host
                     // first logon). GetAvailablePlugins then fails, and the outer catch skips the
                     // plugin loop and the view-change subscription.
                     pluginServices = new PluginServices(actApp);
-                    FindPlugins2(pluginServices);
+                    FindPlugins(pluginServices);
                 }
                 catch
                 {
@@ -111,7 +111,7 @@ namespace MideTro.Host
                 {
                     // Each sub-plugin gets its own try block, so one plugin that throws does not
                     // stop the rest from receiving logon.
-                    while (MoveNext2(pluginEnumerator))
+                    while (MoveNext(pluginEnumerator))
                     {
                         var pluginObject = (AvailablePlugin)GetCurrentItem(pluginEnumerator);
                         try
@@ -244,10 +244,10 @@ namespace MideTro.Host
                 SetHasSeparator(button, hasSeparator);
                 // Registration happens before the control is attached. A failure here skips adding
                 // the control, because everything is inside the catch.
-                RegisterCommand2(actApp, name, new CommandHandler(handler), default(RegisterType));
+                RegisterCommand(actApp, name, new CommandHandler(handler), default(RegisterType));
                 if (!insertAtEnd)
                 {
-                    AddSubItem2(parent, button);
+                    AddSubItem(parent, button);
                 }
                 else
                 {
@@ -280,9 +280,9 @@ namespace MideTro.Host
             CommandBarControl control;
             // The command is revoked before the control is removed. If the control lookup then
             // fails, the command is already gone.
-            RevokeCommand2(actApp, name);
+            RevokeCommand(actApp, name);
             control = (CommandBarControl)GetControl(GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))), name);
-            RemoveSubItem2(GetControl(GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))), GetParentPath(name)), control);
+            RemoveSubItem(GetControl(GetControlCollection(GetCommandBar(GetCommandBarCollection(GetExplorer(actApp)), GetResource(1410))), GetParentPath(name)), control);
         }
 
         public void OnUnLoad()
@@ -390,7 +390,7 @@ namespace MideTro.Host
             return int.Parse((string)text);
         }
 
-        internal static void FindPlugins2(object services)
+        internal static void FindPlugins(object services)
         {
             ((PluginServices)services).FindPlugins();
         }
@@ -425,7 +425,7 @@ namespace MideTro.Host
             ((CPlugin)plugin).OnActLogon();
         }
 
-        internal static bool MoveNext2(object enumerator)
+        internal static bool MoveNext(object enumerator)
         {
             return ((IEnumerator)enumerator).MoveNext();
         }
@@ -547,12 +547,12 @@ namespace MideTro.Host
             ((CommandBarControl)control).HasSeparator = hasSeparator;
         }
 
-        internal static bool RegisterCommand2(object application, object name, object handler, RegisterType registerType)
+        internal static bool RegisterCommand(object application, object name, object handler, RegisterType registerType)
         {
             return ((ActApplication)application).RegisterCommand((string)name, (CommandHandler)handler, registerType);
         }
 
-        internal static void AddSubItem2(object parent, object item)
+        internal static void AddSubItem(object parent, object item)
         {
             ((CommandBarControl)parent).AddSubItem((CommandBarControl)item);
         }
@@ -572,12 +572,12 @@ namespace MideTro.Host
             return ((string)text).Substring(startIndex, length);
         }
 
-        internal static void RevokeCommand2(object application, object name)
+        internal static void RevokeCommand(object application, object name)
         {
             ((ActApplication)application).RevokeCommand((string)name);
         }
 
-        internal static void RemoveSubItem2(object parent, object item)
+        internal static void RemoveSubItem(object parent, object item)
         {
             ((CommandBarControl)parent).RemoveSubItem((CommandBarControl)item);
         }
