@@ -106,34 +106,19 @@ namespace MideTro.Host
                 {
                     AddMenuItem((string)ConcatStrings(GetMenuRoot(), GetResource(1306)), (string)GetResource(1322), null, false, new CommandHandler(ShowSetup), true);
                 }
-                IEnumerator pluginEnumerator = (IEnumerator)GetPluginEnumerator(GetAvailablePlugins(pluginServices));
-                try
+                // Each sub-plugin gets its own try block, so one plugin that throws does not
+                // stop the rest from receiving logon.
+                foreach (AvailablePlugin pluginObject in (CollectionBase)GetAvailablePlugins(pluginServices))
                 {
-                    // Each sub-plugin gets its own try block, so one plugin that throws does not
-                    // stop the rest from receiving logon.
-                    while (MoveNext(pluginEnumerator))
+                    try
                     {
-                        var pluginObject = (AvailablePlugin)GetCurrentItem(pluginEnumerator);
-                        try
-                        {
-                            // ActApp must be set before OnActLogon, because the plugin's logon
-                            // code may use it.
-                            SetActApp(GetPluginInstance(pluginObject), actApp);
-                            CallOnActLogon(GetPluginInstance(pluginObject));
-                        }
-                        catch
-                        {
-                        }
+                        // ActApp must be set before OnActLogon, because the plugin's logon
+                        // code may use it.
+                        SetActApp(GetPluginInstance(pluginObject), actApp);
+                        CallOnActLogon(GetPluginInstance(pluginObject));
                     }
-                }
-                finally
-                {
-                    // This reproduces what foreach does: the enumerator is disposed even when
-                    // iteration throws.
-                    IDisposable disposable = pluginEnumerator as IDisposable;
-                    if (disposable != null)
+                    catch
                     {
-                        DisposeObject(disposable);
                     }
                 }
                 // Subscribed only when every earlier step completed without an uncaught exception.
@@ -400,16 +385,6 @@ namespace MideTro.Host
             return ((PluginServices)services).AvailablePlugins;
         }
 
-        internal static object GetPluginEnumerator(object collection)
-        {
-            return ((CollectionBase)collection).GetEnumerator();
-        }
-
-        internal static object GetCurrentItem(object enumerator)
-        {
-            return ((IEnumerator)enumerator).Current;
-        }
-
         internal static object GetPluginInstance(object plugin)
         {
             return ((AvailablePlugin)plugin).Instance;
@@ -423,16 +398,6 @@ namespace MideTro.Host
         internal static void CallOnActLogon(object plugin)
         {
             ((CPlugin)plugin).OnActLogon();
-        }
-
-        internal static bool MoveNext(object enumerator)
-        {
-            return ((IEnumerator)enumerator).MoveNext();
-        }
-
-        internal static void DisposeObject(object disposable)
-        {
-            ((IDisposable)disposable).Dispose();
         }
 
         internal static void SubscribeCurrentViewChanged(object application, object handler)

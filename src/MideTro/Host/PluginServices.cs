@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -52,18 +51,9 @@ namespace MideTro.Host
 
 		public void ClosePlugins()
 		{
-			IEnumerator enumerator = availablePlugins.GetEnumerator();
-			try {
-				while (enumerator.MoveNext()) {
-					AvailablePlugin current = (AvailablePlugin)enumerator.Current;
-					current.Instance.Dispose();
-					current.Instance = null;
-				}
-			} finally {
-				IDisposable disposable = enumerator as IDisposable;
-				if (disposable != null) {
-					disposable.Dispose();
-				}
+			foreach (AvailablePlugin current in availablePlugins) {
+				current.Instance.Dispose();
+				current.Instance = null;
 			}
 			availablePlugins.Clear();
 		}
