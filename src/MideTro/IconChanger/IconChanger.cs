@@ -85,7 +85,7 @@ namespace MideTro.IconChanger
         {
             string sReturn = null;
 
-            // Both the type code and the create flag are passed to the workgroup supplemental file
+            // Both the folder type and the create flag are passed to the workgroup supplemental file
             // manager as they stand.
             sReturn = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Images, true);
             // Adds a trailing backslash so the configuration class gets a folder path. An empty
