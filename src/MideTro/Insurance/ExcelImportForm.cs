@@ -212,12 +212,12 @@ namespace MideTro.Insurance
         private void btnRun_Click(object sender, EventArgs args)
         {
             string fieldName;
-            string text;
+            string cellText;
             ShowProgress();
             try
             {
-                Dictionary<int, string> dictionary = new Dictionary<int, string>();
-                Dictionary<int, MutableEntityFieldDescriptor> dictionary2 = new Dictionary<int, MutableEntityFieldDescriptor>();
+                Dictionary<int, string> mappedFields = new Dictionary<int, string>();
+                Dictionary<int, MutableEntityFieldDescriptor> mappedDescriptors = new Dictionary<int, MutableEntityFieldDescriptor>();
                 // Keys are grid row indexes, which equal zero-based Excel column positions. The
                 // two dictionaries always hold the same keys.
                 foreach (DataGridViewRow dataGridViewRow in this.dgFieldMapping.Rows)
@@ -228,55 +228,55 @@ namespace MideTro.Insurance
                     {
                         continue;
                     }
-                    dictionary.Add(dataGridViewRow.Index, fieldName);
-                    dictionary2.Add(dataGridViewRow.Index, GetDataGridFieldDescriptor(fieldName));
+                    mappedFields.Add(dataGridViewRow.Index, fieldName);
+                    mappedDescriptors.Add(dataGridViewRow.Index, GetDataGridFieldDescriptor(fieldName));
                 }
 
                 if (this.cbHandleDuplicate.Checked)
                 {
                     List<IFilterCriteria> filterCriteria = new List<IFilterCriteria>();
-                    string text2 = this.cmbFirtMatch.Text;
-                    string text3 = this.cmbSecondMatch.Text;
-                    string text4 = this.cmbThirdMatch.Text;
+                    string firstMatch = this.cmbFirtMatch.Text;
+                    string secondMatch = this.cmbSecondMatch.Text;
+                    string thirdMatch = this.cmbThirdMatch.Text;
                     this.statusProgressBar.Value = 0;
                     this.statusProgressBar.Maximum = this.sheet.UsedRange.Rows.Count;
                     // Sheet row 1 holds the headers, so data starts at row 2. The bar's Maximum
                     // counts the header row too, so it ends one step short of full.
-                    for (int i2 = 2; i2 <= this.sheet.UsedRange.Rows.Count; i2++)
+                    for (int row = 2; row <= this.sheet.UsedRange.Rows.Count; row++)
                     {
                         this.statusProgressBar.Value += 1;
                         filterCriteria = new List<IFilterCriteria>();
-                        if (!string.IsNullOrEmpty(text2) && text2 != e.n.adf(172))
+                        if (!string.IsNullOrEmpty(firstMatch) && firstMatch != e.n.adf(172))
                         {
-                            foreach (int indexer in dictionary.Keys)
+                            foreach (int indexer in mappedFields.Keys)
                             {
-                                if (dictionary[indexer] == text2)
+                                if (mappedFields[indexer] == firstMatch)
                                 {
                                     // Grid row index N maps to sheet column N+1, because the grid
                                     // rows were added in header order and Excel columns are
                                     // 1-based. Example: grid row 0 reads column 1 (A).
-                                    text = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2);
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text2), ComparisonFilterCriteria.Operation.EqualTo, text));
+                                    cellText = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, indexer + 1]).Value2);
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(firstMatch), ComparisonFilterCriteria.Operation.EqualTo, cellText));
                                 }
                             }
                         }
-                        if (!string.IsNullOrEmpty(text3) && text3 != e.n.adf(172))
+                        if (!string.IsNullOrEmpty(secondMatch) && secondMatch != e.n.adf(172))
                         {
-                            foreach (int indexer in dictionary.Keys)
+                            foreach (int indexer in mappedFields.Keys)
                             {
-                                if (dictionary[indexer] == text3)
+                                if (mappedFields[indexer] == secondMatch)
                                 {
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text3), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(secondMatch), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, indexer + 1]).Value2)));
                                 }
                             }
                         }
-                        if (!string.IsNullOrEmpty(text4) && text4 != e.n.adf(172))
+                        if (!string.IsNullOrEmpty(thirdMatch) && thirdMatch != e.n.adf(172))
                         {
-                            foreach (int indexer in dictionary.Keys)
+                            foreach (int indexer in mappedFields.Keys)
                             {
-                                if (dictionary[indexer] == text4)
+                                if (mappedFields[indexer] == thirdMatch)
                                 {
-                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(text4), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[i2, indexer + 1]).Value2)));
+                                    filterCriteria.Add(new ComparisonFilterCriteria(this.GetDataGridFieldDescriptor(thirdMatch), ComparisonFilterCriteria.Operation.EqualTo, ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, indexer + 1]).Value2)));
                                 }
                             }
                         }
@@ -301,13 +301,13 @@ namespace MideTro.Insurance
                             CustomSubEntity customSubEntity = this._customTable.CreateCustomEntity();
                             customSubEntity.SetContacts(this._actFwk.Contacts.GetContactAsContactList(this._actFwk.CurrentUser.Contact));
                             customSubEntity.Update();
-                            this.UpdateEntityFromRow(dictionary, dictionary2, i2, customSubEntity);
+                            this.UpdateEntityFromRow(mappedFields, mappedDescriptors, row, customSubEntity);
                         }
                         else
                         {
                             foreach (CustomSubEntity existingEntity in customEntityList)
                             {
-                                this.UpdateEntityFromRow(dictionary, dictionary2, i2, existingEntity);
+                                this.UpdateEntityFromRow(mappedFields, mappedDescriptors, row, existingEntity);
                             }
                         }
                     }
@@ -318,13 +318,13 @@ namespace MideTro.Insurance
                     this.statusProgressBar.Maximum = this.sheet.UsedRange.Rows.Count;
                     // Without dedupe, every data row makes a new record, so running the same sheet
                     // twice gives duplicates.
-                    for (int i2 = 2; i2 <= this.sheet.UsedRange.Rows.Count; i2++)
+                    for (int row = 2; row <= this.sheet.UsedRange.Rows.Count; row++)
                     {
                         this.statusProgressBar.Value += 1;
                         CustomSubEntity customSubEntity = this._customTable.CreateCustomEntity();
                         customSubEntity.SetContacts(this._actFwk.Contacts.GetContactAsContactList(this._actFwk.CurrentUser.Contact));
                         customSubEntity.Update();
-                        this.UpdateEntityFromRow(dictionary, dictionary2, i2, customSubEntity);
+                        this.UpdateEntityFromRow(mappedFields, mappedDescriptors, row, customSubEntity);
                     }
                 }
                 // The form closes only after success. On an exception it stays open and shows the
@@ -339,26 +339,26 @@ namespace MideTro.Insurance
             HideProgress();
         }
 
-        private void UpdateEntityFromRow(Dictionary<int, string> dictionary, Dictionary<int, MutableEntityFieldDescriptor> dictionary2, int row_iter_int, CustomSubEntity ext_obj)
+        private void UpdateEntityFromRow(Dictionary<int, string> mappedFields, Dictionary<int, MutableEntityFieldDescriptor> mappedDescriptors, int row, CustomSubEntity entity)
         {
             try
             {
-                foreach (int current2 in dictionary.Keys)
+                foreach (int column in mappedFields.Keys)
                 {
-                    MutableEntityFieldDescriptor actFieldDescriptor = dictionary2[current2];
+                    MutableEntityFieldDescriptor actFieldDescriptor = mappedDescriptors[column];
                     // For new records every field is blank, so this mode and the next both copy
                     // all mapped values. For matched records this mode writes only fields whose
                     // current value converts to an empty string. Any other mode text leaves the
                     // fields untouched, but contact linking and Update still run.
-                    if (this.cmbHandleAct.Text == e.n.adf(594) && string.IsNullOrEmpty(ToStringOrEmpty(actFieldDescriptor.GetValue(ext_obj))))
+                    if (this.cmbHandleAct.Text == e.n.adf(594) && string.IsNullOrEmpty(ToStringOrEmpty(actFieldDescriptor.GetValue(entity))))
                     {
-                        string text5 = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row_iter_int, current2 + 1]).get_Value(Type.Missing));
-                        this.SetFieldValue(text5, actFieldDescriptor, ext_obj);
+                        string cellText = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, column + 1]).get_Value(Type.Missing));
+                        this.SetFieldValue(cellText, actFieldDescriptor, entity);
                     }
                     if (this.cmbHandleAct.Text == e.n.adf(634))
                     {
-                        string text5 = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row_iter_int, current2 + 1]).get_Value(Type.Missing));
-                        this.SetFieldValue(text5, actFieldDescriptor, ext_obj);
+                        string cellText = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, column + 1]).get_Value(Type.Missing));
+                        this.SetFieldValue(cellText, actFieldDescriptor, entity);
                     }
                 }
 
@@ -376,12 +376,12 @@ namespace MideTro.Insurance
                         // skips Update for the row.
                         var actFieldDescriptor = GetActFieldDescriptor(field.ActField);
                         var criteriaColumn = _actFwk.Lookups.GetCriteriaColumn(actFieldDescriptor);
-                        var filter_value = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row_iter_int, i + 1]).get_Value(Type.Missing));
+                        var filter_value = ToStringOrEmpty(((Excel.Range)this.sheet.Cells[row, i + 1]).get_Value(Type.Missing));
 
                         if (!String.IsNullOrEmpty(filter_value))
                         {
-                            // Each criterion is given logical operator 1, and the last one is
-                            // reset to 0 below. That way no operator trails the final criterion.
+                            // Each criterion is given the And operator, and the last one is
+                            // reset to None below. That way no operator trails the final criterion.
                             var criteria = new Criteria(LogicalOperator.And, 0, 0, criteriaColumn, OperatorEnum.EqualTo, filter_value);
                             fieldmatch_criteria_list.Add(criteria);
                         }
@@ -398,12 +398,12 @@ namespace MideTro.Insurance
                 ContactList contactList = _actFwk.Lookups.LookupContactsReplace(fieldmatch_criteria_list.ToArray(), true, true).GetContacts(new SortCriteria[0]);
                 if (contactList != null && contactList.Count > 0)
                 {
-                    ext_obj.SetContacts(contactList);
+                    entity.SetContacts(contactList);
                 }
                 // This runs even if some fields failed, because SetFieldValue logs and swallows
                 // each field's error. An exception anywhere else in this method means the row's
                 // record is not saved here, and the error is only logged.
-                ext_obj.Update();
+                entity.Update();
             }
             catch (Exception ex)
             {
