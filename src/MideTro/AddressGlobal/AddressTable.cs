@@ -146,7 +146,7 @@ namespace MideTro.AddressGlobal
             return path;
         }
 
-        private void ManualUpdate(string o)
+        private void ManualUpdate(string command)
         {
             // Both bulk commands act on the whole current list. An empty or missing list shows an
             // error instead.
@@ -163,22 +163,22 @@ namespace MideTro.AddressGlobal
                     frmProgress.Show();
                     try
                     {
-                        foreach (Contact tempLoopVar_contact in coll)
+                        foreach (Contact listContact in coll)
                         {
                             // The maximum equals the list count, so one step per contact ends
                             // exactly at the maximum.
                             frmProgress.progressBar1.Value++;
-                            frmProgress.lblContact.Text = tempLoopVar_contact.ToString();
+                            frmProgress.lblContact.Text = listContact.ToString();
                             // Lets the progress window repaint during the loop. Other queued UI
                             // input is processed here as well.
                             Application.DoEvents();
                             m_bUpdating = true;
                             // The same steps as the selective update, with the configured address type.
-                            ClearPreferredLabels(tempLoopVar_contact);
-                            UpdateBusinessLabels(GetBusinessLabels(tempLoopVar_contact), tempLoopVar_contact, config.UseBusinessAddress, config.UseHomeAddress);
-                            UpdateHomeLabels(GetHomeLabels(tempLoopVar_contact), tempLoopVar_contact, config.UseBusinessAddress, config.UseHomeAddress);
-                            UpdateSalutation(tempLoopVar_contact);
-                            UpdateAddressLabel(config.UseBusinessAddress ? "Company" : "Home", tempLoopVar_contact);
+                            ClearPreferredLabels(listContact);
+                            UpdateBusinessLabels(GetBusinessLabels(listContact), listContact, config.UseBusinessAddress, config.UseHomeAddress);
+                            UpdateHomeLabels(GetHomeLabels(listContact), listContact, config.UseBusinessAddress, config.UseHomeAddress);
+                            UpdateSalutation(listContact);
+                            UpdateAddressLabel(config.UseBusinessAddress ? "Company" : "Home", listContact);
                         }
                         MessageBox.Show("Update Completed Successfully", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -199,7 +199,7 @@ namespace MideTro.AddressGlobal
             }
         }
 
-        private void SelectiveUpdate(string o)
+        private void SelectiveUpdate(string command)
         {
             ContactList coll = ActApp.ApplicationState.CurrentContactList;
             if (coll != null && coll.Count > 0)
@@ -220,31 +220,31 @@ namespace MideTro.AddressGlobal
                     frmProgress.Show();
                     try
                     {
-                        foreach (Contact tempLoopVar_contact in coll)
+                        foreach (Contact listContact in coll)
                         {
                             frmProgress.progressBar1.Value++;
-                            frmProgress.lblContact.Text = tempLoopVar_contact.ToString();
+                            frmProgress.lblContact.Text = listContact.ToString();
                             Application.DoEvents();
                             m_bUpdating = true;
 
                             // The steps run in the same order as the automatic field-change path, so
                             // both leave the same preferred row.
-                            ClearPreferredLabels(tempLoopVar_contact);
-                            CustomEntityList<ActCustomEntity> myCLTemp = GetBusinessLabels(tempLoopVar_contact);
-                            UpdateBusinessLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
-                            myCLTemp = GetHomeLabels(tempLoopVar_contact);
-                            UpdateHomeLabels(myCLTemp, tempLoopVar_contact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
-                            UpdateSalutation(tempLoopVar_contact);
+                            ClearPreferredLabels(listContact);
+                            CustomEntityList<ActCustomEntity> myCLTemp = GetBusinessLabels(listContact);
+                            UpdateBusinessLabels(myCLTemp, listContact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
+                            myCLTemp = GetHomeLabels(listContact);
+                            UpdateHomeLabels(myCLTemp, listContact, frmSelect.rbBusiness.Checked, frmSelect.rbHome.Checked);
+                            UpdateSalutation(listContact);
 
                             // The label follows the option chosen in the selector. Any choice other
                             // than business produces a home label.
                             if (frmSelect.rbBusiness.Checked)
                             {
-                                UpdateAddressLabel("Company", tempLoopVar_contact);
+                                UpdateAddressLabel("Company", listContact);
                             }
                             else
                             {
-                                UpdateAddressLabel("Home", tempLoopVar_contact);
+                                UpdateAddressLabel("Home", listContact);
                             }
                         }
                         MessageBox.Show("Update Completed Successfully", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -264,7 +264,7 @@ namespace MideTro.AddressGlobal
             }
         }
 
-        private void UpdateAddressLabel(string o, Contact con)
+        private void UpdateAddressLabel(string addressType, Contact con)
         {
             // When the label override flag is set, the stored label is left as it is. The cast
             // assumes the field always returns a boolean.
@@ -276,7 +276,7 @@ namespace MideTro.AddressGlobal
 
             // Only the first sub-entity of the requested type is used. Any other rows with the
             // same type value have no effect on the label.
-            CustomEntityList<ActCustomEntity> myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, o) });
+            CustomEntityList<ActCustomEntity> myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, addressType) });
             if (myCLTemp == null || myCLTemp.Count == 0)
                 return;
 
@@ -299,7 +299,7 @@ namespace MideTro.AddressGlobal
 
             // Partner names are only used for non-company labels. For a company label, the company
             // name and contact name go first.
-            if (!string.IsNullOrEmpty(sPartnerFirstName) && o.ToLower() != "company")
+            if (!string.IsNullOrEmpty(sPartnerFirstName) && addressType.ToLower() != "company")
             {
                 if (string.IsNullOrEmpty(con.ToString()))
                 {
@@ -322,7 +322,7 @@ namespace MideTro.AddressGlobal
                     myAddress += Environment.NewLine;
                 }
             }
-            else if (o.ToLower() == "company")
+            else if (addressType.ToLower() == "company")
             {
                 if (!string.IsNullOrEmpty(sCompany))
                 {
@@ -389,7 +389,7 @@ namespace MideTro.AddressGlobal
             fdLabel.SetValue(con, myAddress);
             // The type actually used is written back to the contact, so later field changes
             // rebuild the same kind of label.
-            fdAddressType.SetValue(con, o);
+            fdAddressType.SetValue(con, addressType);
             con.Update();
         }
 
@@ -476,7 +476,7 @@ namespace MideTro.AddressGlobal
             }
         }
 
-        private void OnFieldChanged(string o)
+        private void OnFieldChanged(string fieldName)
         {
             try
             {
@@ -498,7 +498,7 @@ namespace MideTro.AddressGlobal
                     return;
 
                 CustomEntityList<ActCustomEntity> myCLTemp = null;
-                string sFieldName = o.ToUpper();
+                string sFieldName = fieldName.ToUpper();
 
                 // The salutation is rebuilt only when the name field or a partner name changes.
                 if (sFieldName == GetResourceString(3028) || sFieldName == sPartnerFirstNameKey || sFieldName == sPartnerLastNameKey)
@@ -574,17 +574,17 @@ namespace MideTro.AddressGlobal
             }
         }
 
-        private void SetPreferredLabel(Contact con, string o)
+        private void SetPreferredLabel(Contact con, string addressType)
         {
             ClearPreferredLabels(con);
             CustomSubEntity myCustomEntity = null;
             // The matching row's type is rewritten with the passed value, so its stored case
             // matches what the contact holds.
-            CustomEntityList<ActCustomEntity> myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, o) });
+            CustomEntityList<ActCustomEntity> myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, addressType) });
             if (myCLTemp != null && myCLTemp.Count > 0)
             {
                 myCustomEntity = myCLTemp[0];
-                fdMultiAddressType.SetValue(myCustomEntity, o);
+                fdMultiAddressType.SetValue(myCustomEntity, addressType);
                 fdMultiPreferred.SetValue(myCustomEntity, true);
                 myCustomEntity.Update();
             }
@@ -752,17 +752,17 @@ namespace MideTro.AddressGlobal
             ent.Update();
         }
 
-        private CustomEntityList<ActCustomEntity> GetBusinessLabels(Contact o)
+        private CustomEntityList<ActCustomEntity> GetBusinessLabels(Contact con)
         {
-            return myMultiHomePeopleManager.GetCustomSubEntities(o, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, "Company") });
+            return myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, "Company") });
         }
 
-        private CustomEntityList<ActCustomEntity> GetHomeLabels(Contact o)
+        private CustomEntityList<ActCustomEntity> GetHomeLabels(Contact con)
         {
             CustomEntityList<ActCustomEntity> myCLTemp = null;
             try
             {
-                myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(o, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, "Home") });
+                myCLTemp = myMultiHomePeopleManager.GetCustomSubEntities(con, new SortCriteria[0], new IFilterCriteria[] { new ComparisonFilterCriteria(fdMultiAddressType, ComparisonFilterCriteria.Operation.EqualTo, "Home") });
             }
             catch
             {
@@ -813,19 +813,19 @@ namespace MideTro.AddressGlobal
                 m_bLabelsAvailable = false;
         }
 
-        private ContactFieldDescriptor GetContactField(string o)
+        private ContactFieldDescriptor GetContactField(string displayName)
         {
             foreach (ContactFieldDescriptor fd in ActApp.ActFramework.Contacts.GetContactFieldDescriptors())
             {
                 // Matches display names without regard to case. The first match wins, and null is
                 // returned when no field has that name.
-                if (fd.DisplayName.ToLower().Equals(o.ToLower()))
+                if (fd.DisplayName.ToLower().Equals(displayName.ToLower()))
                     return fd;
             }
             return null;
         }
 
-        private MutableEntityFieldDescriptor GetEntityFieldDescriptor(string o)
+        private MutableEntityFieldDescriptor GetEntityFieldDescriptor(string displayName)
         {
             if (myMultiHomePeopleManager == null)
                 return null;
@@ -834,7 +834,7 @@ namespace MideTro.AddressGlobal
             // on CheckSubscription having succeeded.
             foreach (MutableEntityFieldDescriptor fd in myMultiHomePeopleManager.GetCustomEntityFieldDescriptors())
             {
-                if (fd.DisplayName.ToLower().Equals(o.ToLower()))
+                if (fd.DisplayName.ToLower().Equals(displayName.ToLower()))
                     return fd;
             }
             return null;

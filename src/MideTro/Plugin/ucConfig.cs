@@ -11,7 +11,7 @@ namespace MideTro.Plugin
 		public ucConfig()
 		{
 			toolTip = new ToolTip();
-			en(this);
+			PrepareControl(this);
 			InitializeComponent();
 			toolTip.ToolTipIcon = ToolTipIcon.Info;
 			toolTip.UseAnimation = true;

@@ -23,7 +23,7 @@ namespace MideTro.QuickNotes
         }
 
         private  WindowManager m_winMgr;
-        private ConfigurationStore m_licMgr;
+        private ConfigurationStore m_configStore;
         private ConfigurationItem m_itemConfig;
         private System.Windows.Forms.Button m_btnShowQNItems;
         private System.Windows.Forms.ContextMenuStrip m_ctxtMenuQNItems;
@@ -36,7 +36,7 @@ namespace MideTro.QuickNotes
             if (QLicenseManager.GetInstance.IsLicenseActivated())
             {
                 // Nothing is hooked up when the licence is not activated, so no button appears and
-                // m_licMgr and m_itemConfig stay null. OnSave and ConfigurationInterface then
+                // m_configStore and m_itemConfig stay null. OnSave and ConfigurationInterface then
                 // depend on those fields.
                 m_winMgr = new WindowManager(); 
 
@@ -48,10 +48,10 @@ namespace MideTro.QuickNotes
                 Application.AddMessageFilter(m_winMgr);
 
                 // Load configuration
-                m_licMgr = new ConfigurationStore(getConfigFolder());
+                m_configStore = new ConfigurationStore(getConfigFolder());
                 // A missing configuration comes back as null and is replaced by the seeded
                 // defaults below, so m_itemConfig is never null once the licence is activated.
-                m_itemConfig = (ConfigurationItem)m_licMgr.getConfig();
+                m_itemConfig = (ConfigurationItem)m_configStore.getConfig();
                 if (m_itemConfig == null)
                     m_itemConfig = ConfigurationItem.Seed();
             }    
@@ -60,8 +60,8 @@ namespace MideTro.QuickNotes
         /// <summary>
         /// Show Quick Note item button in History form
         /// </summary>
-        /// <param name="o">Object</param>
-        private void onHistoryWinOpen(Form o)
+        /// <param name="window">The History window</param>
+        private void onHistoryWinOpen(Form window)
         {
             System.Windows.Forms.Button btnShowQNItems = new System.Windows.Forms.Button();
             btnShowQNItems.Name = "windows_aero";
@@ -70,12 +70,12 @@ namespace MideTro.QuickNotes
             btnShowQNItems.Height = 20;
             
             btnShowQNItems.Width = 105;
-            o.Controls.Add(btnShowQNItems);
+            window.Controls.Add(btnShowQNItems);
             btnShowQNItems.BringToFront();
-            // The location is set after the control is added, so o.Width is the form's current
+            // The location is set after the control is added, so window.Width is the form's current
             // width. The button sits 15 pixels from the right edge and at the top; the activity
             // window uses 5.
-            btnShowQNItems.Location = new System.Drawing.Point(o.Width - btnShowQNItems.Width - 15, 0);
+            btnShowQNItems.Location = new System.Drawing.Point(window.Width - btnShowQNItems.Width - 15, 0);
             btnShowQNItems.Image = ButtonImageProvider.GetNewNoteImage();
             btnShowQNItems.ImageAlign = ContentAlignment.MiddleLeft;
             btnShowQNItems.TextAlign = ContentAlignment.MiddleRight;
@@ -85,17 +85,17 @@ namespace MideTro.QuickNotes
         /// <summary>
         /// Show Quick Note item button in Activity form
         /// </summary>
-        /// <param name="o">Object</param>
-        private void onActivityWinOpen(Form o)
+        /// <param name="window">The Activity window</param>
+        private void onActivityWinOpen(Form window)
         {
             System.Windows.Forms.Button btnShowQNItems = new System.Windows.Forms.Button();
             btnShowQNItems.Name = "windows_aero";
             btnShowQNItems.Text = "New QuickNote" + char.ConvertFromUtf32(8595);
             btnShowQNItems.Height = 20;
             btnShowQNItems.Width = 105;
-            o.Controls.Add(btnShowQNItems);
+            window.Controls.Add(btnShowQNItems);
             btnShowQNItems.BringToFront();
-            btnShowQNItems.Location = new System.Drawing.Point(o.Width - btnShowQNItems.Width - 5, 0);
+            btnShowQNItems.Location = new System.Drawing.Point(window.Width - btnShowQNItems.Width - 5, 0);
             btnShowQNItems.Image = ButtonImageProvider.GetNewNoteImage();
             btnShowQNItems.ImageAlign = ContentAlignment.MiddleLeft;
             btnShowQNItems.TextAlign = ContentAlignment.MiddleRight;
@@ -105,11 +105,11 @@ namespace MideTro.QuickNotes
         /// <summary>
         /// Show menu event handler
         /// </summary>
-        /// <param name="o">Object</param>
+        /// <param name="sender">The button that was clicked</param>
         /// <param name="e">Event Arguments</param>
-        private void onShowMenu_click(Object o, EventArgs e)
+        private void onShowMenu_click(Object sender, EventArgs e)
         {
-            LoadMenu(o);
+            LoadMenu(sender);
             // The menu is shown under m_btnShowQNItems, which LoadMenu has just set to the clicked
             // button, so it opens below whichever window's button was pressed. LoadMenu must run
             // first; on the first click the field is otherwise null.
@@ -119,11 +119,11 @@ namespace MideTro.QuickNotes
         /// <summary>
         /// Load list of menu item
         /// </summary>
-        /// <param name="o">Object</param>
-        private void LoadMenu(Object o = null)
+        /// <param name="sender">The button that was clicked, or null to keep the last one</param>
+        private void LoadMenu(Object sender = null)
         {
-            if (o != null)
-                m_btnShowQNItems = (System.Windows.Forms.Button)o;
+            if (sender != null)
+                m_btnShowQNItems = (System.Windows.Forms.Button)sender;
 
             // A new menu is built on every click, so notes changed in the configuration appear on
             // the next click without reopening the window. The previous one is disposed.
@@ -152,7 +152,7 @@ namespace MideTro.QuickNotes
         {
             try
             {
-                m_licMgr.saveConfig(configDisplay.GetConfig());
+                m_configStore.saveConfig(configDisplay.GetConfig());
                 return true;
             }
             catch (Exception ex)

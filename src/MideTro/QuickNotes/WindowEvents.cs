@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace MideTro.QuickNotes
 {
-    public delegate void ActivityWindowOpenEventHandler(Form o);
+    public delegate void ActivityWindowOpenEventHandler(Form window);
 
-    public delegate void HistoryWindowOpenEventHandler(Form o);
+    public delegate void HistoryWindowOpenEventHandler(Form window);
 }

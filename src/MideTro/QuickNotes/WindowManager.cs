@@ -11,14 +11,14 @@ namespace MideTro.QuickNotes
         public event ActivityWindowOpenEventHandler OnActivityWindowOpen;
         public event HistoryWindowOpenEventHandler OnHistoryWindowOpen;
 
-        protected virtual void ActivityWindowOpened(Form o)
+        protected virtual void ActivityWindowOpened(Form window)
         {
-            if (OnActivityWindowOpen != null) { OnActivityWindowOpen(o); }
+            if (OnActivityWindowOpen != null) { OnActivityWindowOpen(window); }
         }
 
-        protected virtual void HistoryWindowOpened(Form o)
+        protected virtual void HistoryWindowOpened(Form window)
         {
-            if (OnHistoryWindowOpen != null) { OnHistoryWindowOpen(o); }
+            if (OnHistoryWindowOpen != null) { OnHistoryWindowOpen(window); }
         }
 
         public WindowManager()

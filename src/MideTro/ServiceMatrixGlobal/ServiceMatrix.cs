@@ -36,7 +36,7 @@ namespace MideTro.ServiceMatrixGlobal
         private CustomEntityDescriptor serviceNewCED;
         private CustomSubEntityManager<ActCustomEntity> serviceNewCEM;
 
-        private Contact currentUser;
+        private Contact watchedContact;
         private ContactFieldDescriptor cfdServiceName;
 
         private MutableEntityFieldDescriptor serviceName;
@@ -91,11 +91,11 @@ namespace MideTro.ServiceMatrixGlobal
             this.companyOrDepartment = getServiceNewField("CompanyOrDepartment");
             this.definitionType = getServiceNewField("DefinitionType");
 
-            this.currentUser = ActApp.ActFramework.CurrentUser.Contact;
+            this.watchedContact = ActApp.ActFramework.CurrentUser.Contact;
             // Removing the handler before adding it keeps a single subscription if logon runs more
             // than once.
-            currentUser.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
-            currentUser.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
+            watchedContact.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
+            watchedContact.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
 
             ActApp.CurrentContactChanged -= new EventHandler(OnCurrentContactChanged);
             ActApp.CurrentContactChanged += new EventHandler(OnCurrentContactChanged);
@@ -104,7 +104,7 @@ namespace MideTro.ServiceMatrixGlobal
         /// <summary>
         /// The dialog is modal and gets the application handle before it is shown.
         /// </summary>
-        private void OnSynchServices(string o)
+        private void OnSynchServices(string command)
         {
             ProgressWindow pw = new ProgressWindow();
             pw.ActApp = ActApp;
@@ -112,31 +112,31 @@ namespace MideTro.ServiceMatrixGlobal
         }
         #endregion
         #region UpdateServices
-        private void OnCurrentContactChanged(object o, EventArgs x)
+        private void OnCurrentContactChanged(object sender, EventArgs e)
         {
             // The handler is detached from the previous contact so that edits on it no longer
             // trigger rebuilds.
-            if (currentUser != null)
-                currentUser.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
+            if (watchedContact != null)
+                watchedContact.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
 
-            this.currentUser = ActApp.ApplicationState.CurrentContact;
+            this.watchedContact = ActApp.ApplicationState.CurrentContact;
             // On the first contact change only, the logged-on user's own contact is watched
             // instead of the current contact.
             if (!contactInitialized)
             {
-                this.currentUser = ActApp.ActFramework.CurrentUser.Contact;
+                this.watchedContact = ActApp.ActFramework.CurrentUser.Contact;
                 contactInitialized = true;
             }
 
             // With no current contact, nothing is watched until the next change.
-            if (currentUser == null)
+            if (watchedContact == null)
                 return;
 
-            currentUser.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
-            currentUser.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
+            watchedContact.Fields.FieldChanged -= new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
+            watchedContact.Fields.FieldChanged += new MutableEntity.FieldCollection.FieldChangedHandler(OnFieldChanged);
         }
 
-        private void OnFieldChanged(string o)
+        private void OnFieldChanged(string fieldName)
         {
             // A restore below writes the old value back, which raises this event once more; the
             // flag swallows exactly that one event and is cleared, so the next real change is
@@ -151,7 +151,7 @@ namespace MideTro.ServiceMatrixGlobal
             {
                 // The event gives the field as "table.column", so the descriptor's names are
                 // joined the same way and compared without regard to case.
-                if (currentUser != null && (o.ToLower() == cfdServiceName.TableName.ToLower() + "." + cfdServiceName.ColumnName.ToLower()))
+                if (watchedContact != null && (fieldName.ToLower() == cfdServiceName.TableName.ToLower() + "." + cfdServiceName.ColumnName.ToLower()))
                 {
                     // A Tab goes to whichever window has focus and leaves the edited field, and
                     // DoEvents processes queued messages, these included, before the field value is
@@ -454,13 +454,13 @@ namespace MideTro.ServiceMatrixGlobal
         #endregion
 
         [STAThread]
-        private string getFieldValue(Entity ee, MutableEntityFieldDescriptor field)
+        private string getFieldValue(Entity entity, MutableEntityFieldDescriptor field)
         {
             try
             {
-                if ((field.GetValue(ee) == null)) return "";
+                if (field.GetValue(entity) == null) return "";
                 else
-                    return field.GetValue(ee).ToString();
+                    return field.GetValue(entity).ToString();
             }
             catch (Exception)
             {

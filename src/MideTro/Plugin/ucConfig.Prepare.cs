@@ -5,7 +5,7 @@ namespace MideTro.Plugin
         /// <summary>
         /// The page is fully built by InitializeComponent, so nothing is prepared beforehand.
         /// </summary>
-        private static void en(ucConfig page)
+        private static void PrepareControl(ucConfig page)
         {
         }
     }
