@@ -50,88 +50,88 @@ namespace Localization {
         }
         
         internal static string LocalizedTextAt0() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(0), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(0), resourceCulture);
         }
         
         internal static string LocalizedTextAt36() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(36), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(36), resourceCulture);
         }
         
         internal static string LocalizedTextAt80() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(80), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(80), resourceCulture);
         }
         
         internal static string LocalizedTextAt124() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(124), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(124), resourceCulture);
         }
         
         internal static string LocalizedTextAt168() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(168), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(168), resourceCulture);
         }
         
         internal static string LocalizedTextAt212() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(212), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(212), resourceCulture);
         }
         
         internal static string LocalizedTextAt262() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(262), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(262), resourceCulture);
         }
         
         internal static string LocalizedTextAt304() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(304), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(304), resourceCulture);
         }
         
         internal static string LocalizedTextAt392() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(392), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(392), resourceCulture);
         }
         
         internal static string LocalizedTextAt446() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(446), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(446), resourceCulture);
         }
         
         internal static string LocalizedTextAt502() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(502), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(502), resourceCulture);
         }
         
         internal static string LocalizedTextAt560() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(560), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(560), resourceCulture);
         }
         
         internal static string LocalizedTextAt600() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(600), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(600), resourceCulture);
         }
         
         internal static string LocalizedTextAt640() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(640), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(640), resourceCulture);
         }
         
         internal static string LocalizedTextAt672() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(672), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(672), resourceCulture);
         }
         
         internal static string LocalizedTextAt708() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(708), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(708), resourceCulture);
         }
         
         internal static string LocalizedTextAt750() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(750), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(750), resourceCulture);
         }
         
         internal static string LocalizedTextAt794() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(794), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(794), resourceCulture);
         }
         
         internal static string LocalizedTextAt834() {
-            return ResourceManager.GetString((string)global::ResourceProvider.oq(834), resourceCulture);
+            return ResourceManager.GetString(global::ResourceProvider.oq(834), resourceCulture);
         }
         
-        internal static System.Drawing.Bitmap LocalizedBitmapAt868() {
-            object obj = ResourceManager.GetObject((string)global::ResourceProvider.oq(868), resourceCulture);
+        internal static System.Drawing.Bitmap CheckFailedBitmap() {
+            object obj = ResourceManager.GetObject(global::ResourceProvider.oq(868), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
         
-        internal static System.Drawing.Bitmap LocalizedBitmapAt890() {
-            object obj = ResourceManager.GetObject((string)global::ResourceProvider.oq(890), resourceCulture);
+        internal static System.Drawing.Bitmap CheckPassedBitmap() {
+            object obj = ResourceManager.GetObject(global::ResourceProvider.oq(890), resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
         }
     }

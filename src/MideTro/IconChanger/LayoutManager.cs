@@ -53,11 +53,10 @@ namespace MideTro.IconChanger
                 ucLayout.ckbCompany.Checked = (ciConfigItem.DontAskForLayoutChangeCompany == false);
                 ucLayout.ckbOpportunity.Checked = (ciConfigItem.DontAskForLayoutChangeOpportunity == false);
 
-                ActApplication acp = ActApp;
                 // Removing the handler before adding it keeps exactly one subscription when
                 // InitializeUI runs again on a later logon.
-                acp.CurrentViewChanged -= new EventHandler(ActApp_CurrentViewChanged);
-                acp.CurrentViewChanged += new EventHandler(ActApp_CurrentViewChanged);
+                ActApp.CurrentViewChanged -= new EventHandler(ActApp_CurrentViewChanged);
+                ActApp.CurrentViewChanged += new EventHandler(ActApp_CurrentViewChanged);
             }
             catch (Exception exp)
             {
@@ -69,7 +68,7 @@ namespace MideTro.IconChanger
 
         void ActApp_CurrentViewChanged(object sender, EventArgs e)
         {
-            LayoutFileInfo[] Dialog;
+            LayoutFileInfo[] layouts;
             int a = 0;
 
             // The layout scan runs only on the first view change of this instance, and only over
@@ -77,10 +76,10 @@ namespace MideTro.IconChanger
             // add-in is reloaded.
             if (!blnCalledFromSave)
             {
-                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
-                for (a = 0; a < Dialog.Length; a++)
+                layouts = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
+                for (a = 0; a < layouts.Length; a++)
                 {
-                    if (Dialog[a].layoutName.StartsWith(GetResourceString(0)))
+                    if (layouts[a].layoutName.StartsWith(GetResourceString(0)))
                     {
                         blnLayoutChanged = true;
                         break;
@@ -129,10 +128,10 @@ namespace MideTro.IconChanger
 
                 // The first layout in list order whose name has the prefix is applied. If none
                 // matches, nothing changes and no message appears.
-                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
-                for (a = 0; a < Dialog.Length; a++)
+                layouts = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Contact);
+                for (a = 0; a < layouts.Length; a++)
                 {
-                    LayoutFileInfo lfi = Dialog[a];
+                    LayoutFileInfo lfi = layouts[a];
                     if (lfi.layoutName.StartsWith(GetResourceString(0)))
                     {
                         ActApp.UILayoutDesignerManager.SetCurrentLayout(lfi);
@@ -164,10 +163,10 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Company);
-                for (a = 0; a < Dialog.Length; a++)
+                layouts = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Company);
+                for (a = 0; a < layouts.Length; a++)
                 {
-                    LayoutFileInfo lfi = Dialog[a];
+                    LayoutFileInfo lfi = layouts[a];
                     if (lfi.layoutName.StartsWith(GetResourceString(0)))
                     {
                         ActApp.UILayoutDesignerManager.SetCurrentLayout(lfi);
@@ -197,10 +196,10 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Group);
-                for (a = 0; a < Dialog.Length; a++)
+                layouts = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Group);
+                for (a = 0; a < layouts.Length; a++)
                 {
-                    LayoutFileInfo lfi = Dialog[a];
+                    LayoutFileInfo lfi = layouts[a];
                     if (lfi.layoutName.StartsWith(GetResourceString(0)))
                     {
                         ActApp.UILayoutDesignerManager.SetCurrentLayout(lfi);
@@ -230,10 +229,10 @@ namespace MideTro.IconChanger
                     return;
                 }
 
-                Dialog = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Opportunity);
-                for (a = 0; a < Dialog.Length; a++)
+                layouts = ActApp.UILayoutDesignerManager.GetAvailableLayouts(LayoutType.Opportunity);
+                for (a = 0; a < layouts.Length; a++)
                 {
-                    LayoutFileInfo lfi = Dialog[a];
+                    LayoutFileInfo lfi = layouts[a];
                     if (lfi.layoutName.StartsWith(GetResourceString(0)))
                     {
                         ActApp.UILayoutDesignerManager.SetCurrentLayout(lfi);

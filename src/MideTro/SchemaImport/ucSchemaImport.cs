@@ -157,16 +157,16 @@ namespace MideTro.SchemaImport {
 		/// </summary>
 		private bool CheckPrerequisites() {
 			if (!IsAdministrator()) {
-				pictureBox2.Image = UiStrings.LocalizedBitmapAt868();
+				pictureBox2.Image = UiStrings.CheckFailedBitmap();
 				return false;
 			}
-			pictureBox2.Image = UiStrings.LocalizedBitmapAt890();
+			pictureBox2.Image = UiStrings.CheckPassedBitmap();
 
 			if (IsSubscriberDatabase()) {
-				pictureBox3.Image = UiStrings.LocalizedBitmapAt868();
+				pictureBox3.Image = UiStrings.CheckFailedBitmap();
 				return false;
 			}
-			pictureBox3.Image = UiStrings.LocalizedBitmapAt890();
+			pictureBox3.Image = UiStrings.CheckPassedBitmap();
 			return true;
 		}
 
