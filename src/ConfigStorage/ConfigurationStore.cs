@@ -7,9 +7,9 @@ using Newtonsoft.Json;
 namespace ConfigStorage;
 internal class ConfigurationStore
 {
-    private static object ConfigFolder;
-    public static object DefaultFileName;
-    public object FilePath = "";
+    private static string ConfigFolder;
+    public static string DefaultFileName;
+    public string FilePath = "";
 
     static ConfigurationStore()
     {
@@ -22,7 +22,7 @@ internal class ConfigurationStore
         // The folder is static, so each new store replaces it for all instances; FilePath is plain
         // concatenation, so the folder needs its trailing separator.
         ConfigFolder = ConfigFilePath;
-        FilePath = (string)ConfigFolder + (string)DefaultFileName;
+        FilePath = ConfigFolder + DefaultFileName;
     }
 
     private static string GetStoreResourceString(int id) => e.ResourceProvider.pf(id);
@@ -35,13 +35,13 @@ internal class ConfigurationStore
     {
         try
         {
-            if (!File.Exists((string)FilePath))
+            if (!File.Exists(FilePath))
             {
                 return null;
             }
             string text = "";
             string line;
-            using (StreamReader reader = new StreamReader((string)FilePath, Encoding.Default))
+            using (StreamReader reader = new StreamReader(FilePath, Encoding.Default))
             {
                 // ReadLine drops line breaks, so lines are joined directly; JSON parses the same
                 // without them.
@@ -65,11 +65,11 @@ internal class ConfigurationStore
             string val = JsonConvert.SerializeObject(myConfig);
             // The old file is deleted before writing, so a failure after this leaves no settings
             // file.
-            if (File.Exists((string)FilePath))
+            if (File.Exists(FilePath))
             {
-                File.Delete((string)FilePath);
+                File.Delete(FilePath);
             }
-            using (TextWriter textWriter = File.CreateText((string)FilePath))
+            using (TextWriter textWriter = File.CreateText(FilePath))
             {
                 textWriter.Write(val);
             }

@@ -44,10 +44,10 @@ namespace MideTro.AddressGlobal
             // 
             this.ckbUpdateAddressLabelAutomatically.AutoSize = true;
             this.ckbUpdateAddressLabelAutomatically.Location = new System.Drawing.Point(12, 10);
-            this.ckbUpdateAddressLabelAutomatically.Name = (string)GetLocalizedText(3936);
+            this.ckbUpdateAddressLabelAutomatically.Name = GetLocalizedText(3936);
             this.ckbUpdateAddressLabelAutomatically.Size = new System.Drawing.Size(199, 17);
             this.ckbUpdateAddressLabelAutomatically.TabIndex = 0;
-            this.ckbUpdateAddressLabelAutomatically.Text = (string)GetLocalizedText(4008);
+            this.ckbUpdateAddressLabelAutomatically.Text = GetLocalizedText(4008);
             this.ckbUpdateAddressLabelAutomatically.UseVisualStyleBackColor = true;
             // 
             // grpAddress
@@ -55,32 +55,32 @@ namespace MideTro.AddressGlobal
             this.grpAddress.Controls.Add(this.rbHomeAddress);
             this.grpAddress.Controls.Add(this.rbBusinessAddress);
             this.grpAddress.Location = new System.Drawing.Point(12, 33);
-            this.grpAddress.Name = (string)GetLocalizedText(4084);
+            this.grpAddress.Name = GetLocalizedText(4084);
             this.grpAddress.Size = new System.Drawing.Size(368, 58);
             this.grpAddress.TabIndex = 1;
             this.grpAddress.TabStop = false;
-            this.grpAddress.Text = (string)GetLocalizedText(4106);
+            this.grpAddress.Text = GetLocalizedText(4106);
             // 
             // rbBusinessAddress
             // 
             this.rbBusinessAddress.AutoSize = true;
             this.rbBusinessAddress.Location = new System.Drawing.Point(48, 22);
-            this.rbBusinessAddress.Name = (string)GetLocalizedText(4152);
+            this.rbBusinessAddress.Name = GetLocalizedText(4152);
             this.rbBusinessAddress.Size = new System.Drawing.Size(108, 17);
             this.rbBusinessAddress.TabIndex = 0;
             this.rbBusinessAddress.TabStop = true;
-            this.rbBusinessAddress.Text = (string)GetLocalizedText(4190);
+            this.rbBusinessAddress.Text = GetLocalizedText(4190);
             this.rbBusinessAddress.UseVisualStyleBackColor = true;
             // 
             // rbHomeAddress
             // 
             this.rbHomeAddress.AutoSize = true;
             this.rbHomeAddress.Location = new System.Drawing.Point(193, 22);
-            this.rbHomeAddress.Name = (string)GetLocalizedText(4226);
+            this.rbHomeAddress.Name = GetLocalizedText(4226);
             this.rbHomeAddress.Size = new System.Drawing.Size(94, 17);
             this.rbHomeAddress.TabIndex = 1;
             this.rbHomeAddress.TabStop = true;
-            this.rbHomeAddress.Text = (string)GetLocalizedText(4256);
+            this.rbHomeAddress.Text = GetLocalizedText(4256);
             this.rbHomeAddress.UseVisualStyleBackColor = true;
             // 
             // ucAddressPrefs
@@ -89,7 +89,7 @@ namespace MideTro.AddressGlobal
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.grpAddress);
             this.Controls.Add(this.ckbUpdateAddressLabelAutomatically);
-            this.Name = (string)GetLocalizedText(4284);
+            this.Name = GetLocalizedText(4284);
             this.Size = new System.Drawing.Size(396, 123);
             this.grpAddress.ResumeLayout(false);
             this.grpAddress.PerformLayout();
@@ -100,7 +100,7 @@ namespace MideTro.AddressGlobal
         /// <summary>
         /// Control names and captions come from this lookup by number.
         /// </summary>
-        internal static object GetLocalizedText(int id)
+        internal static string GetLocalizedText(int id)
         {
             return global::ResourceProvider.pf(id);
         }
