@@ -16,11 +16,11 @@ namespace Configuration
 
         #region Constructors
 
-        public ConfigurationStore(string aTestPath)
+        public ConfigurationStore(string aFilePath)
         {
             // An empty path selects the per-user application data location; any other value is
             // used as given, and its folder is not created.
-            if (aTestPath == "")
+            if (aFilePath == "")
             {
                 if (!Directory.Exists(DefaultConfigFolder))
                     Directory.CreateDirectory(DefaultConfigFolder);
@@ -28,7 +28,7 @@ namespace Configuration
             }
             else
             {
-                FilePath = aTestPath;
+                FilePath = aFilePath;
             }
         }
         #endregion

@@ -158,7 +158,7 @@ namespace MideTro.Controls
             _unitNumber = FieldDescriptor("k.nt(1058)");
             _fullAddress = FieldDescriptor("k.nt(1080)");
             // This is resolved on the sub-entity's fields, separately from the contact field that
-            // uses the same name at line 135.
+            // uses the same name above.
             _primaryAddress = FieldDescriptor("k.nt(858)");
 
             // Items come only from the pick list at runtime. Nothing is kept from the designer.

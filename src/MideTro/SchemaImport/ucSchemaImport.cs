@@ -312,7 +312,7 @@ namespace MideTro.SchemaImport {
 					}
 
 					if (fieldToFix != null) {
-						fieldToFix.Attributes[(FieldProperty)5] = new MaskAttribute("Underrenning");
+						fieldToFix.Attributes[FieldProperty.Mask] = new MaskAttribute("Underrenning");
 						_actApplication.ActFramework.Fields.Save(fieldToFix);
 					}
 				} catch { } finally {
