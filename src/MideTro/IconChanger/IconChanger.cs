@@ -83,11 +83,9 @@ namespace MideTro.IconChanger
         /// <returns>Returns the configuration folder path with which the plugin operates.</returns>
         private string GetDataPath()
         {
-            string sReturn = null;
-
             // Both the folder type and the create flag are passed to the workgroup supplemental file
             // manager as they stand.
-            sReturn = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Images, true);
+            string sReturn = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Images, true);
             // Adds a trailing backslash so the configuration class gets a folder path. An empty
             // string returned here would throw, since Substring would start at -1.
             if (!sReturn.Substring(sReturn.Length - 1, 1).Equals(@"\"))

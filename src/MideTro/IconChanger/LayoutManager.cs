@@ -299,8 +299,7 @@ namespace MideTro.IconChanger
 
         private string GetConfigurationFilePath()
         {
-            string strPath = "";
-            strPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.CommonData, true);
+            string strPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.CommonData, true);
             // Adds a trailing backslash so the settings file name can follow the folder. An empty
             // path makes Substring throw ArgumentOutOfRangeException.
             if (!strPath.Substring(strPath.Length - 1, 1).Equals("\\"))

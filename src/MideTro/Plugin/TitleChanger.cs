@@ -233,11 +233,9 @@ namespace MideTro.Plugin
 
         private String GetWorkgroupFileLocation()
         {
-            String strWorkGroup = null;
-
             // The true argument asks the workgroup manager for the path of the user application
             // store.
-            strWorkGroup = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.UserApplicationStore, true);
+            String strWorkGroup = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.UserApplicationStore, true);
 
             strWorkGroup += (strWorkGroup.Substring(strWorkGroup.Length - 1, 1).Equals(@"Plugins\Title Changer.cfg")
                                 ? ""

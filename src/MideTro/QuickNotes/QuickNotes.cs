@@ -177,8 +177,7 @@ namespace MideTro.QuickNotes
         /// <returns></returns>
         private string getConfigFolder()
         {
-            string sPath = "";
-            sPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Media, true);
+            string sPath = ActApp.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(Act.Framework.SupplementalFiles.SupplementalType.Media, true);
 
             // This throws if the path is empty. Adding a trailing backslash lets callers append a
             // file name directly, so "C:\\Media" becomes "C:\\Media\\".

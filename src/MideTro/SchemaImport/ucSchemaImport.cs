@@ -49,10 +49,9 @@ namespace MideTro.SchemaImport {
 
 		private string PADFileSelected {
 			get {
-				string PADFile = string.Empty;
 				// Ensures the folder path ends in a backslash, e.g. "C:\Pad" becomes "C:\Pad\". An
 				// empty path throws in Substring.
-				PADFile = _actApplication.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.Templates, true);
+				string PADFile = _actApplication.ActFramework.SupplementalFileManager.Workgroup.GetTypePath(SupplementalType.Templates, true);
 
 				if (PADFile.Substring(PADFile.Length - 1, 1).Equals(@"\")) {
 					return PADFile;
