@@ -85,13 +85,13 @@ namespace MideTro.ServiceMatrixGlobal
             {
                 // If no record has this ID, indexing [0] throws. The catch below then reports the
                 // record as not locked.
-                CustomSubEntity CustomSubEntity = m_matrixTable.GetCustomEntitiesByID(new SortCriteria[0], guid)[0];
+                CustomSubEntity serviceMatrix = m_matrixTable.GetCustomEntitiesByID(new SortCriteria[0], guid)[0];
 
-                if (CustomSubEntity != null)
+                if (serviceMatrix != null)
                 {
                     // The field value is compared as lower-cased text, so a boolean that prints as
                     // "True" counts as locked. An empty or missing value counts as unlocked.
-                    if (GetFieldValue(CustomSubEntity, m_matrixLockedField).ToLower() == "true")
+                    if (GetFieldValue(serviceMatrix, m_matrixLockedField).ToLower() == "true")
                         return true;
                     else
                         return false;
@@ -300,23 +300,23 @@ namespace MideTro.ServiceMatrixGlobal
         private Guid CreateContactTableMatrix(Contact contact, string createTableName)
         {
             // The record is linked to its contact before the first Update.
-            CustomSubEntity CustomSubEntity = m_matrixTable.CreateCustomEntity();
-            CustomSubEntity.SetContacts(m_ActApp.ActFramework.Contacts.GetContactAsContactList(contact));
+            CustomSubEntity serviceMatrix = m_matrixTable.CreateCustomEntity();
+            serviceMatrix.SetContacts(m_ActApp.ActFramework.Contacts.GetContactAsContactList(contact));
 
             try
             {
                 // linking the company of the contact, if it has one
                 if (contact.CompanyID != Guid.Empty)
-                    CustomSubEntity.SetCompanies(m_ActApp.ActFramework.Companies.GetCompaniesByID(new SortCriteria[0], new Guid[] { contact.CompanyID }));
+                    serviceMatrix.SetCompanies(m_ActApp.ActFramework.Companies.GetCompaniesByID(new SortCriteria[0], new Guid[] { contact.CompanyID }));
             }
             catch { }
 
             // The table name is stored on the matrix before Update, so it is saved in the same
             // write as the links.
-            m_matrixTableNameField.SetValue(CustomSubEntity, createTableName);
-            CustomSubEntity.Update();
+            m_matrixTableNameField.SetValue(serviceMatrix, createTableName);
+            serviceMatrix.Update();
 
-            return CustomSubEntity.ID;
+            return serviceMatrix.ID;
         }
 
         private void UpdateServiceMatrixTableName(Guid guid, string tableName)
