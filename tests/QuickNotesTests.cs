@@ -36,6 +36,7 @@ namespace MideTro.Tests
             Form before = host.App.OpenHistoryWindow();
             Pump(() => false, 300);
             Assert.Empty(before.Controls.OfType<Button>());
+            before.Dispose();
 
             Licence.Set(true);
             LogOn();
